@@ -48,7 +48,7 @@ namespace Zensator.DinoTower
 
                 DtLogger.Write_NOTICE(string.Format("독 데미지 적용[{0}->{1}]", hp, _target.Hp));
             }
-            else if (_applyType == eAbnormalParamApplyType.Num)
+            else if (_applyType == eAbnormalParamApplyType.ConstValue)
             {
                 //수치 중독
                 _target.Hp = _target.Hp - Damage;

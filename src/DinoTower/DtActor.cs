@@ -4,6 +4,7 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using Zensator;
+using static Zensator.DinoTower.DtBase;
 
 namespace Zensator.DinoTower
 {

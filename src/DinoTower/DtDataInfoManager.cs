@@ -1,5 +1,3 @@
-using WELVIRIX.UI;
-using WELVIRIX.UI.Editor;
 using FlexFramework.Excel;
 using System;
 using System.Collections.Generic;
@@ -94,7 +92,7 @@ namespace Zensator.DinoTower
                 return;
             }
 
-            // A short-answer question needs exactly four filled choices.
+            // A four-choice question needs exactly four filled choices.
             if (QuestType == eQuestType.단답식 && ProblemItems.Count != 4)
             {
                 QuestDataValidity = false;
@@ -686,7 +684,7 @@ namespace Zensator.DinoTower
 
         public static DtDataInfo_Stage FindStageInfo(int stage, int level)
         {
-            var stageDatas = AllDatas[(int)eDataInfoType.Stage].Values;
+            var stageDatas = AllDatas[(int)eDataInfoType.StageInfo].Values;
             DtDataInfo_Stage result = null;
             // Returns the first stage row matching both stage and level, or null when none
             // matches.
@@ -762,7 +760,7 @@ namespace Zensator.DinoTower
 		{
 			// TryAdd keeps the first row for a repeated key and silently skips the rest, so
 			// duplicate keys in a sheet do not throw.
-			JDataInfoManager.LoadExcelSheet<DtDataInfo_Stage>(workBook, "StageInfo").ForEach(c => _allDatas[(int)eDataInfoType.Stage].TryAdd(c.Key, c));
+			JDataInfoManager.LoadExcelSheet<DtDataInfo_Stage>(workBook, "StageInfo").ForEach(c => _allDatas[(int)eDataInfoType.StageInfo].TryAdd(c.Key, c));
 			JDataInfoManager.LoadExcelSheet<DtDataInfo_Defender>(workBook, "Defender").ForEach(c => _allDatas[(int)eDataInfoType.Defender].TryAdd(c.Key, c));
 			JDataInfoManager.LoadExcelSheet<DtDataInfo_Attacker>(workBook, "Attacker").ForEach(c => _allDatas[(int)eDataInfoType.Attacker].TryAdd(c.Key, c));
 			JDataInfoManager.LoadExcelSheet<DtDataInfo_Combat>(workBook, "CombatData").ForEach(c => _allDatas[(int)eDataInfoType.CombatData].TryAdd(c.Key, c));

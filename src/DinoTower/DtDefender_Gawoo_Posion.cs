@@ -1,4 +1,3 @@
-using DanielLochner.Assets.SimpleScrollSnap;
 using UnityEngine;
 
 namespace Zensator.DinoTower

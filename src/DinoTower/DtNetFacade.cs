@@ -1,5 +1,4 @@
 using System;
-using Zensator.Network;
 using UnityEngine;
 
 namespace Zensator.DinoTower

@@ -4,9 +4,7 @@ using UnityEngine.UI;
 
 using DG.Tweening;
 
-using Zensator.UI;
 
-using Zensator.Lottie;
 
 namespace Zensator.DinoTower
 {

@@ -85,7 +85,7 @@ namespace Zensator.DinoTower
 
             // Every quest entry is assumed to be a DtDataInfo_QuestTable; any other type makes the
             // cast null and the call throws.
-            foreach (var data in DtDataInfoManager.AllDatas[(int)eDataInfo.QUEST])
+            foreach (var data in DtDataInfoManager.AllDatas[(int)eDataInfoType.QuestTable])
             {
                 (data.Value as DtDataInfo_QuestTable).DataVerification();
             }

@@ -3,8 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 using ICSharpCode.SharpZipLib.Zip;
 using Zensator;
 
@@ -189,7 +187,7 @@ namespace Zensator.DinoTower
             // failed purchase simply returns to Normal.
             if (DtDataCenter.CurrentStage.Gold >= money)
             {
-                DtActorFactory.MakeDefender(stageDefender.Defender, _selectedTile).WrapErrors();
+                DtActorFactory.MakeDefender(stageDefender.DefenderKey, _selectedTile).WrapErrors();
                 DtDataCenter.CurrentStage.Gold -= money;
             }
 

@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 using ICSharpCode.SharpZipLib.Zip;
 using Zensator;
 

@@ -2,10 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.IO;
-using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 using ICSharpCode.SharpZipLib.Zip;
 using Zensator;
+using static Zensator.DinoTower.DtBase;
 
 namespace Zensator.DinoTower
 {

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 using DG.Tweening;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Core;
 
 namespace Zensator.DinoTower
 {

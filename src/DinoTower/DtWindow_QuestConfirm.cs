@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 namespace Zensator.DinoTower
 {

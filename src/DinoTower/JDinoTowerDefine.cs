@@ -7,7 +7,10 @@ namespace Zensator.DinoTower
         /// <summary>
         /// Max counts quest kinds and is not a kind.
         /// </summary>
-        Max
+        Max,
+        MultipleChoice = PICK,
+        Pick4 = PICK,
+        단답식 = PICK
     }
     public enum eQuestState
     {
@@ -56,7 +59,9 @@ namespace Zensator.DinoTower
         Attack,
         Skill,
         Hit,
-        Die
+        Die,
+        None,
+        Spawn
     }
 
     // 성의 상태값
@@ -391,6 +396,11 @@ namespace Zensator.DinoTower
         StageDefender,		// 스테이지 방어구 정보
         StageAttacker,		// 스테이지 공격자 정보
         QuestTable,
+        BgObject,
+        EffectSound,
+        Quest,
+        SkillCard,
+        SkinCard,
         Max,
         Unknown,
     }

@@ -1,0 +1,15 @@
+namespace Zensator
+{
+
+	/// <summary>
+	/// Curves for JUtil.GetEaseCurveValue.
+	/// </summary>
+	public enum eEaseCurveType
+	{
+		EaseInCubic,
+		EaseInOutCubic,
+		EaseInOutQuart,
+		EaseInOutSine,
+	}
+
+}
