@@ -104,6 +104,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			DG.Tweening.DOTween.KillAll();
+			DG.Tweening.DOTween.timeScale = 1f;
 			foreach (var o in Objects)
 			{
 				o._destroyed = true;
