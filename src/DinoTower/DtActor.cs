@@ -239,9 +239,8 @@ namespace Zensator.DinoTower
             int currentLowAbnomal = -1;
             foreach (var ab in Abnormals.Lst)
             {
-                // An entry matches when its type is the same or its object is active, so the first
-                // active effect of any type can decide what happens to a new one.
-                if (ab.AbnormalType == di.AbnormalType || ab.gameObject.activeSelf)
+                // An entry matches when it is an active effect of the same type.
+                if (ab.AbnormalType == di.AbnormalType && ab.gameObject.activeSelf)
                 {
                     // A higher-level incoming effect is added and marks the weaker one for expiry
                     // by its index in the list.

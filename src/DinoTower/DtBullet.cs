@@ -19,10 +19,10 @@ namespace Zensator.DinoTower
         public Vector3 TargetPosition { get { return Target.Position; } }
 
         /// <summary>
-        /// Rolls a new random value on every read, so each read can give a different number. Damage
-        /// dealt and the damage number shown can differ.
+        /// Rolled once per bullet, so the damage dealt and the damage number shown are the same.
         /// </summary>
-        public float AttackPower { get { return JUtil.RandomRange(CombatData.MinDamage, CombatData.MaxDamage); } }
+        public float AttackPower { get { return _attackPower ??= JUtil.RandomRange(CombatData.MinDamage, CombatData.MaxDamage); } }
+        float? _attackPower;
         public float AttackRange { get { return CombatData.AttackRange; } }
         public float AttackEffectRange { get { return CombatData.AttackEffectRange; } }
         protected eDamageType DamageType { get { return CombatData.DamageType; } }

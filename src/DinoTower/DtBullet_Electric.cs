@@ -60,9 +60,8 @@ namespace Zensator.DinoTower
             DtScene_InGame.Instance.StageManagers.Actor.Attackers.ForEach(d => {
                 float distance = Vector3.Distance(TargetPosition, d.Position);
 
-                // Because the condition uses OR, every attacker other than Target passes
-                // regardless of distance, and Target passes only when it is in range.
-                if (distance <= AttackEffectRange || Target != d)
+                // Attackers other than Target within the effect range of it.
+                if (distance <= AttackEffectRange && Target != d)
                 {
                     actors.Add(d);
                 }
@@ -82,8 +81,7 @@ namespace Zensator.DinoTower
                 return false;
             });
 
-            // Only attackers listed after Target receive a chain. If Target was filtered out,
-            // myIndex is -1 and the chain may start from index 0.
+            // Target is not in the list, so myIndex is -1 and the chain starts from index 0.
             int myIndex = actors.FindIndex(d => d == Target);
             int useCount = 0;//max cnt check
             for (int i = 0; i < actors.Count; i++)
