@@ -11,8 +11,6 @@ namespace Tests
 	{
 		const string Menu = "Canvas/ConstructMenu/ButtonRoot/ConstructButton_";
 
-		static DtStageActor Actors => DtScene_InGame.Instance.StageManagers.Actor;
-
 		static DtTileMap Tile(int x, int z) => DtScene_InGame.Instance.StageManagers.GameMap.GetTileMap(x, z);
 
 		/// <summary>Job 6: a tapped build tile opens one button per level-1 tower with icon and cost; buying places the tower.</summary>
@@ -35,7 +33,7 @@ namespace Tests
 			game.Ok("click " + Menu + "0");
 			Assert.False(game.Shown("Canvas/ConstructMenu"));
 			Assert.Equal(50, DtDataCenter.CurrentStage.Gold);
-			var tower = Assert.Single(Actors.Defenders);
+			var tower = Assert.Single(Play.Actors.Defenders);
 			Assert.IsType<DtDefender_Faki_Electric>(tower);
 			Assert.Equal((1, 4, 3), (tower.DataInfo_Defender.Level, tower.TileX, tower.TileZ));
 			Assert.Same(Tile(4, 3), tower.MyTile);
@@ -56,7 +54,7 @@ namespace Tests
 			game.Ok("click " + Menu + "0");
 			Assert.False(game.Shown("Canvas/ConstructMenu"));
 			Assert.Equal(30, DtDataCenter.CurrentStage.Gold);
-			Assert.Equal(new[] { (4, 3) }, Actors.Defenders.Select(d => (d.TileX, d.TileZ)));
+			Assert.Equal(new[] { (4, 3) }, Play.Actors.Defenders.Select(d => (d.TileX, d.TileZ)));
 			Assert.True(Tile(2, 2).Egg.activeSelf);
 
 			foreach (var tap in new[] { "tap 1 3", "tap 3 2", "tap 0 4", "tap 6 2" })

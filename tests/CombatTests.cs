@@ -11,16 +11,7 @@ namespace Tests
 {
 	public class CombatTests
 	{
-		static DtStageActor Actors => DtScene_InGame.Instance.StageManagers.Actor;
-
 		static Transform Effects => DtObjectManager.Instance.GetGroupObject(DtObjectManager.eObjectType.Effect);
-
-		static void Build(Game game, string tile, int button)
-		{
-			game.Ok("tap " + tile);
-			game.Ok("wait 0");
-			game.Ok("click Canvas/ConstructMenu/ButtonRoot/ConstructButton_" + button);
-		}
 
 		static string Number(Component font) => string.Concat(font.GetComponentsInChildren<DtUIFontLetter>().Select(l => l.Letter.sprite.name[^1]));
 
@@ -32,9 +23,9 @@ namespace Tests
 		{
 			var game = Play.Stage();
 			DtDataCenter.CurrentStage.Gold = 180;
-			Build(game, "0 2", 1);
-			Build(game, "4 3", 0);
-			Build(game, "6 1", 2);
+			Play.Build(game, "0 2", 1);
+			Play.Build(game, "4 3", 0);
+			Play.Build(game, "6 1", 2);
 			Assert.Equal(0, DtDataCenter.CurrentStage.Gold);
 
 			var shots = new HashSet<string>();
@@ -60,7 +51,7 @@ namespace Tests
 					scores.Add(Number(f));
 					Assert.All(f.Letters, l => Assert.StartsWith("04. Sprite/NumberFont/02. Yellow/", l.Letter.sprite.name));
 				}
-				foreach (var a in Actors.Attackers)
+				foreach (var a in Play.Actors.Attackers)
 				{
 					var live = a.Abnormals.Lst.Where(x => x && x.IsLive && x._lifeTime > 0).Select(x => x.AbnormalType).ToList();
 					abnormals.UnionWith(live);
@@ -74,7 +65,7 @@ namespace Tests
 						barChecked = true;
 					}
 				}
-				Assert.Equal(Actors.Attackers.Count(a => a.IsLive()), hud.Root_HealthBar.GetComponentsInChildren<DtHealthBar>().Count(b => b.TargetGo && b.TargetGo.IsLive()));
+				Assert.Equal(Play.Actors.Attackers.Count(a => a.IsLive()), hud.Root_HealthBar.GetComponentsInChildren<DtHealthBar>().Count(b => b.TargetGo && b.TargetGo.IsLive()));
 			}
 
 			Assert.Equal(new[] { "DtBullet_Electric DtDefender_Faki_Electric", "DtBullet_Ice DtDefender_Uro_Ice", "DtBullet_Poison DtDefender_Gawoo_Posion", "DtBullet_Single DtDefender_Faki_Electric" }, shots.OrderBy(s => s));
@@ -94,8 +85,8 @@ namespace Tests
 		public void ElectricChainGoesToLiveAttackersAroundTheTarget()
 		{
 			var game = Play.Stage();
-			Build(game, "6 1", 0);
-			var faki = Actors.Defenders.Single();
+			Play.Build(game, "6 1", 0);
+			var faki = Play.Actors.Defenders.Single();
 			var info = DtScene_InGame.Instance.StageManagers.Wave.WSetting.StageAllAttackers[0];
 			var r = Enumerable.Range(0, 5).Select(_ => DtActorFactory.MakeAttacker(info)).ToList();
 			r[4].Position = new Vector3(6, 0, 2);
@@ -119,7 +110,7 @@ namespace Tests
 			Assert.Equal(0, hit[4]);
 
 			// A dead attacker is skipped.
-			Actors.DamageToActor(null, r[1], 100, eDamageType.Single);
+			Play.Actors.DamageToActor(null, r[1], 100, eDamageType.Single);
 			hit = Shoot(r[0]);
 			Assert.InRange(hit[2], 4, 5);
 			Assert.InRange(hit[3], 4, 5);

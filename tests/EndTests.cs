@@ -16,18 +16,9 @@ namespace Tests
 
 		static string[] Texts(Game game) => new[] { "Text_Title", "Text_Score", "Text_AnswerCount", "Text_ErrorCount", "Text_MaxCombo" }.Select(n => game.Get<Text>(Result + n).text).ToArray();
 
-		static void Until(Game game, Func<bool> done, float seconds)
-		{
-			for (float t = 0; !done(); t += 1 / 30f)
-			{
-				Assert.True(t < seconds, "timed out");
-				game.Ok("wait 0");
-			}
-		}
-
 		static void Answer(Game game, bool right)
 		{
-			Until(game, () => !Windows.WindowImage.Lock_QuestButtons.gameObject.activeSelf, 10);
+			Play.Until(game, () => !Windows.WindowImage.Lock_QuestButtons.gameObject.activeSelf, 10);
 			var quest = Windows.InGame.Quest;
 			int i = Array.FindIndex(quest.UI.Answers, b => b.gameObject.activeSelf && (b.Data.TextValue == quest.Data.CurrentQuest.Answer) == right);
 			game.Ok("click Canvas/InGame/Quest/Answer" + i);
@@ -38,7 +29,7 @@ namespace Tests
 		public void GameOverShowsTheResultRankAndNextStage()
 		{
 			var game = Play.Stage();
-			Until(game, () => game.Shown("Canvas/Result"), 160);
+			Play.Until(game, () => game.Shown("Canvas/Result"), 160);
 			Assert.True(DtCastle.Instance.HeartCount <= 0);
 			Assert.True(DtDataCenter.Pause);
 			Assert.Equal(new[] { "Lose", "획득 점수 :  0", "정답 횟수 :  0 / 0", "틀린 횟수 :  0 / 0", "최대 정답콤보 :  0" }, Texts(game));
@@ -77,7 +68,7 @@ namespace Tests
 			Answer(game, false);
 			Answer(game, true);
 			var actors = DtScene_InGame.Instance.StageManagers.Actor;
-			Until(game, () =>
+			Play.Until(game, () =>
 			{
 				foreach (var a in actors.Attackers.Where(a => a.IsLive()).ToList())
 					actors.DamageToActor(null, a, 1000, eDamageType.Single);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -9,24 +8,13 @@ namespace Tests
 {
 	public class EnemyTests
 	{
-		static DtStageActor Actors => DtScene_InGame.Instance.StageManagers.Actor;
-
-		static void Until(Game game, Func<bool> done, float seconds)
-		{
-			for (float t = 0; !done(); t += 1 / 30f)
-			{
-				Assert.True(t < seconds, "timed out");
-				game.Ok("wait 0");
-			}
-		}
-
 		/// <summary>Job 8: raptors walk the tiles' directions to the End tile, take one heart each from the castle and die.</summary>
 		[Fact]
 		public void RaptorsWalkThePathAndHitTheCastle()
 		{
 			var game = Play.Stage();
-			Until(game, () => Actors.AttackerCount == 1, 70);
-			var raptor = Actors.Attackers.Single();
+			Play.Until(game, () => Play.Actors.AttackerCount == 1, 70);
+			var raptor = Play.Actors.Attackers.Single();
 			var tiles = new List<(int, int)>();
 			var wave = DtScene_InGame.Instance.StageManagers.Wave;
 			while (raptor.AttackerActionState != eAttackerState.Attack)
@@ -39,13 +27,13 @@ namespace Tests
 			Assert.Equal(new[] { (0, 3), (1, 3), (2, 3), (3, 3), (3, 2), (4, 2), (5, 2), (6, 2) }, tiles);
 			Assert.Equal(5, DtCastle.Instance.HeartCount);
 
-			Until(game, () => DtCastle.Instance.HeartCount == 4, 1);
+			Play.Until(game, () => DtCastle.Instance.HeartCount == 4, 1);
 			Assert.Equal(eAttackerState.Attack, raptor.AttackerActionState);
-			Until(game, () => !Actors.Attackers.Contains(raptor), 1);
+			Play.Until(game, () => !Play.Actors.Attackers.Contains(raptor), 1);
 			Assert.False(raptor.IsLive());
-			Until(game, () => raptor == null, 3);
+			Play.Until(game, () => raptor == null, 3);
 			Assert.Equal(1, wave.WState.CurrentWaveAttackerDeathCount);
-			Until(game, () => wave.CurrentWaveIndex == 1, 10);
+			Play.Until(game, () => wave.CurrentWaveIndex == 1, 10);
 			Assert.Equal(3, DtCastle.Instance.HeartCount);
 		}
 
@@ -55,18 +43,18 @@ namespace Tests
 		{
 			var game = Play.Stage();
 			var wave = DtScene_InGame.Instance.StageManagers.Wave;
-			Until(game, () => wave.CurrentWaveIndex == 1, 90);
+			Play.Until(game, () => wave.CurrentWaveIndex == 1, 90);
 			game.Ok("tap 4 3");
 			game.Ok("wait 0");
 			game.Ok("click Canvas/ConstructMenu/ButtonRoot/ConstructButton_0");
-			var tower = Actors.Defenders.Single();
-			Until(game, () => Actors.Attackers.Any(a => a.DataInfo_Attacker.Name == "Boss"), 70);
-			var boss = Actors.Attackers.Single(a => a.DataInfo_Attacker.Name == "Boss");
+			var tower = Play.Actors.Defenders.Single();
+			Play.Until(game, () => Play.Actors.Attackers.Any(a => a.DataInfo_Attacker.Name == "Boss"), 70);
+			var boss = Play.Actors.Attackers.Single(a => a.DataInfo_Attacker.Name == "Boss");
 
 			bool Stunned() => tower.Abnormals.Lst.Any(x => x && x.IsLive && x.AbnormalType == eAbnormalType.Sturn);
 			var bullets = DtObjectManager.Instance.GetGroupObject(DtObjectManager.eObjectType.Effect);
 			var seen = new HashSet<DtBullet>();
-			Until(game, () =>
+			Play.Until(game, () =>
 			{
 				seen.UnionWith(bullets.GetComponentsInChildren<DtBullet>());
 				return Stunned();
@@ -86,11 +74,11 @@ namespace Tests
 				stunned += 1 / 30f;
 			}
 			Assert.InRange(stunned, 2.8f, 3.1f);
-			Until(game, () => bullets.GetComponentsInChildren<DtBullet>().Any(b => b.Owner == tower && seen.Add(b)), 2);
+			Play.Until(game, () => bullets.GetComponentsInChildren<DtBullet>().Any(b => b.Owner == tower && seen.Add(b)), 2);
 
-			Until(game, () => boss.AttackerActionState == eAttackerState.Attack, 20);
+			Play.Until(game, () => boss.AttackerActionState == eAttackerState.Attack, 20);
 			int hearts = DtCastle.Instance.HeartCount;
-			Until(game, () => DtCastle.Instance.HeartCount < hearts, 1);
+			Play.Until(game, () => DtCastle.Instance.HeartCount < hearts, 1);
 			Assert.Equal(hearts - 3, DtCastle.Instance.HeartCount);
 		}
 	}

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using DG.Tweening;
 using Host;
@@ -13,25 +12,7 @@ namespace Tests
 	{
 		const string Bar = "Canvas/InGame/TopBar/";
 
-		static DtStageActor Actors => DtScene_InGame.Instance.StageManagers.Actor;
-
 		static string[] TopBar(Game game) => new[] { "Wave", "Score", "KillMonster", "Gold", "Heart" }.Select(n => game.Get<Text>(Bar + n).text).ToArray();
-
-		static void Build(Game game, string tile)
-		{
-			game.Ok("tap " + tile);
-			game.Ok("wait 0");
-			game.Ok("click Canvas/ConstructMenu/ButtonRoot/ConstructButton_0");
-		}
-
-		static void Until(Game game, Func<bool> done, float seconds)
-		{
-			for (float t = 0; !done(); t += 1 / 30f)
-			{
-				Assert.True(t < seconds, "timed out");
-				game.Ok("wait 0");
-			}
-		}
 
 		/// <summary>Job 11: the top bar shows wave, score, monsters, gold and hearts and follows the play.</summary>
 		[Fact]
@@ -39,15 +20,15 @@ namespace Tests
 		{
 			var game = Play.Stage();
 			Assert.Equal(new[] { "웨이브 : 1", "획득점수 : 0", "남은몬스터 :  0/2", "골드 : 100", "체력 : 5" }, TopBar(game));
-			Build(game, "5 3");
+			Play.Build(game, "5 3");
 			game.Ok("wait 0");
 			Assert.Equal("골드 : 50", TopBar(game)[3]);
 			Assert.True(game.Shown(Bar + "Hover/Gold"));
-			Until(game, () => Actors.AttackerCount == 1, 70);
+			Play.Until(game, () => Play.Actors.AttackerCount == 1, 70);
 			game.Ok("wait 0");
 			Assert.Equal("남은몬스터 :  1/2", TopBar(game)[2]);
 			var wave = DtScene_InGame.Instance.StageManagers.Wave;
-			Until(game, () => wave.CurrentWaveIndex == 1, 30);
+			Play.Until(game, () => wave.CurrentWaveIndex == 1, 30);
 			game.Ok("wait 0");
 			Assert.Equal(new[] { "웨이브 : 2", "획득점수 : 20", "남은몬스터 :  0/2", "골드 : 50", "체력 : 5" }, TopBar(game));
 		}
@@ -58,7 +39,7 @@ namespace Tests
 		{
 			var game = Play.Stage();
 			var wave = DtScene_InGame.Instance.StageManagers.Wave;
-			Build(game, "4 3");
+			Play.Build(game, "4 3");
 			game.Ok("click " + Bar + "Pause");
 			Assert.True(game.Shown("Canvas/InGame/Pause"));
 			Assert.Equal("스테이지 1-1", game.Get<Text>("Canvas/InGame/Pause/StageName").text);
@@ -80,7 +61,7 @@ namespace Tests
 			game.Ok("click Canvas/InGame/Pause/Replay");
 			Assert.False(game.Shown("Canvas/InGame/Pause"));
 			Assert.Equal(100, DtDataCenter.CurrentStage.Gold);
-			Assert.Empty(Actors.Defenders);
+			Assert.Empty(Play.Actors.Defenders);
 			Assert.True(DtScene_InGame.Instance.StageManagers.GameMap.GetTileMap(4, 3).Egg.activeSelf);
 			Assert.Equal((0, 60f, 5), (wave.CurrentWaveIndex, wave.WTimer.NextWaveTimer, DtCastle.Instance.HeartCount));
 			game.Ok("wait 5");
@@ -113,9 +94,9 @@ namespace Tests
 		public void MarkerAndRangeFollowTheTappedTower()
 		{
 			var game = Play.Stage();
-			Build(game, "4 3");
-			Build(game, "2 2");
-			var towers = Actors.Defenders.ToList();
+			Play.Build(game, "4 3");
+			Play.Build(game, "2 2");
+			var towers = Play.Actors.Defenders.ToList();
 			var marker = DtTowerPoint.Instance;
 			var range = DtTowerRangeUI.Instance;
 			foreach (var (tower, tap) in new[] { (towers[0], "tap 4 3"), (towers[1], "tap 2 2") })

@@ -4,6 +4,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using Zensator.DinoTower;
 
 // The engine stand-in is one world per process, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -56,6 +57,26 @@ namespace Tests
 			game.Ok("click Canvas/InGame/GameInfo/Skip");
 			game.Ok("wait 1");
 			return game;
+		}
+
+		public static DtStageActor Actors => DtScene_InGame.Instance.StageManagers.Actor;
+
+		/// <summary>Taps a build tile and buys the tower of that menu button.</summary>
+		public static void Build(Game game, string tile, int button = 0)
+		{
+			game.Ok("tap " + tile);
+			game.Ok("wait 0");
+			game.Ok("click Canvas/ConstructMenu/ButtonRoot/ConstructButton_" + button);
+		}
+
+		/// <summary>Runs frames until done, failing after that many seconds.</summary>
+		public static void Until(Game game, Func<bool> done, float seconds)
+		{
+			for (float t = 0; !done(); t += 1 / 30f)
+			{
+				Assert.True(t < seconds, "timed out");
+				game.Ok("wait 0");
+			}
 		}
 
 		/// <summary>What the game and the engine write to the console while the action runs.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using DG.Tweening;
 using Host;
@@ -12,15 +11,6 @@ namespace Tests
 {
 	public class StageTests
 	{
-		static void Until(Game game, Func<bool> done, float seconds)
-		{
-			for (float t = 0; !done(); t += 1 / 30f)
-			{
-				Assert.True(t < seconds, "timed out");
-				game.Ok("wait 0");
-			}
-		}
-
 		static string Countdown(Game game) => string.Concat(game.Find("Canvas/InGame/Production/CountLetterRoot").GetComponentsInChildren<DtUIFontLetter>()
 			.Select(l => l.Letter.sprite.name.Replace("04. Sprite/NumberFont/00. Red/", "")));
 
@@ -81,10 +71,10 @@ namespace Tests
 			Assert.Equal(first - 10, int.Parse(Countdown(game)));
 			Assert.Equal(0, managers.Actor.AttackerCount);
 
-			Until(game, () => game.Shown("Canvas/InGame/Production/GameStartNotice"), 60);
+			Play.Until(game, () => game.Shown("Canvas/InGame/Production/GameStartNotice"), 60);
 			Assert.Equal("1 웨이브", wm.InGame.Production.Text_GameStartNotice.text);
-			Until(game, () => wm.InGame.Production.Text_GameStartNotice.text == "시 작 !", 3);
-			string log = Play.Log(() => Until(game, () => managers.Actor.AttackerCount == 1, 3));
+			Play.Until(game, () => wm.InGame.Production.Text_GameStartNotice.text == "시 작 !", 3);
+			string log = Play.Log(() => Play.Until(game, () => managers.Actor.AttackerCount == 1, 3));
 			Assert.Contains("몬스터 생성 - 1웨이브 0번째 몬스터 Raptor", log);
 			game.Ok("wait 1.9");
 			Assert.Equal(1, managers.Actor.AttackerCount);
@@ -104,7 +94,7 @@ namespace Tests
 			var game = Play.Stage();
 			var managers = DtScene_InGame.Instance.StageManagers;
 			var wave = managers.Wave;
-			Until(game, () => managers.Actor.AttackerCount == 2, 70);
+			Play.Until(game, () => managers.Actor.AttackerCount == 2, 70);
 
 			var raptors = managers.Actor.Attackers.ToList();
 			managers.Actor.DamageToActor(null, raptors[0], 100, eDamageType.Single);
@@ -113,19 +103,19 @@ namespace Tests
 			Assert.False(wave.WState.UpdateReadyWave);
 
 			managers.Actor.DamageToActor(null, raptors[1], 100, eDamageType.Single);
-			Until(game, () => wave.CurrentWaveIndex == 1, 3);
+			Play.Until(game, () => wave.CurrentWaveIndex == 1, 3);
 			Assert.True(wave.WState.UpdateReadyWave);
 			game.Ok("wait 1");
 			Assert.Equal("웨이브 : 2", game.Get<Text>("Canvas/InGame/TopBar/Wave").text);
 
-			Until(game, () => managers.Actor.AttackerCount == 2, 70);
+			Play.Until(game, () => managers.Actor.AttackerCount == 2, 70);
 			var last = managers.Actor.Attackers.ToList();
 			Assert.Equal(new[] { "Raptor", "Boss" }, last.Select(a => a.DataInfo_Attacker.Name));
 			managers.Actor.DamageToActor(null, last[0], 500, eDamageType.Single);
 			game.Ok("wait 3");
 			Assert.False(game.Shown("Canvas/Result"));
 			managers.Actor.DamageToActor(null, last[1], 500, eDamageType.Single);
-			Until(game, () => game.Shown("Canvas/Result"), 3);
+			Play.Until(game, () => game.Shown("Canvas/Result"), 3);
 			Assert.True(JSingleton<DtWindowManager>.Instance.GameResult.IsWin);
 			Assert.True(DtDataCenter.Pause);
 		}
