@@ -63,16 +63,8 @@ namespace Zensator
 		/// </summary>
 		public bool MoveTowards(Vector3 target, float max_distance)
 		{
-			var pos = Position;
-			float distance = Vector3.Distance(pos, target);
-			if (distance <= max_distance)
-			{
-				Position = target;
-				return true;
-			}
-
-			Position = pos + (target - pos) * (max_distance / distance);
-			return false;
+			Position = Vector3.MoveTowards(Position, target, max_distance);
+			return Position == target;
 		}
 
 		/// <summary>

@@ -1,9 +1,7 @@
-using System;
 using System.Linq;
 using Host;
 using UnityEngine.UI;
 using Xunit;
-using Zensator;
 using Zensator.DinoTower;
 
 namespace Tests
@@ -12,17 +10,7 @@ namespace Tests
 	{
 		const string Result = "Canvas/Result/";
 
-		static DtWindowManager Windows => JSingleton<DtWindowManager>.Instance;
-
 		static string[] Texts(Game game) => new[] { "Text_Title", "Text_Score", "Text_AnswerCount", "Text_ErrorCount", "Text_MaxCombo" }.Select(n => game.Get<Text>(Result + n).text).ToArray();
-
-		static void Answer(Game game, bool right)
-		{
-			Play.Until(game, () => !Windows.WindowImage.Lock_QuestButtons.gameObject.activeSelf, 10);
-			var quest = Windows.InGame.Quest;
-			int i = Array.FindIndex(quest.UI.Answers, b => b.gameObject.activeSelf && (b.Data.TextValue == quest.Data.CurrentQuest.Answer) == right);
-			game.Ok("click Canvas/InGame/Quest/Answer" + i);
-		}
 
 		/// <summary>Job 12: hearts run out (no towers) -> "Lose" result that fades in before its buttons work; rank window; next stage restarts.</summary>
 		[Fact]
@@ -39,7 +27,7 @@ namespace Tests
 			Assert.Equal(1, game.Get<UnityEngine.CanvasGroup>("Canvas/Result").alpha);
 
 			game.Ok("click " + Result + "Rank");
-			var rank = Windows.Rank;
+			var rank = Play.Windows.Rank;
 			Assert.True(game.Shown("Canvas/Rank"));
 			Assert.Equal(49, rank.Setting.ContentGo.transform.childCount);
 			Assert.Equal(("1", "ZENSATOR_Star", "999999"), (rank.Setting.MyRank.text, rank.Setting.MyName.text, rank.Setting.MyScore.text));
@@ -63,10 +51,10 @@ namespace Tests
 		public void ClearShowsWinAndTheWrongAnswerNotebook()
 		{
 			var game = Play.Stage();
-			Answer(game, false);
-			int first = Windows.InGame.Quest.Data.CurrentQuest.Key;
-			Answer(game, false);
-			Answer(game, true);
+			Play.Answer(game, false);
+			int first = Play.Windows.InGame.Quest.Data.CurrentQuest.Key;
+			Play.Answer(game, false);
+			Play.Answer(game, true);
 			var actors = DtScene_InGame.Instance.StageManagers.Actor;
 			Play.Until(game, () =>
 			{
@@ -79,7 +67,7 @@ namespace Tests
 			game.Ok("wait 1");
 
 			game.Ok("click " + Result + "QuestConfirm");
-			var note = Windows.QuestConfirm;
+			var note = Play.Windows.QuestConfirm;
 			Assert.True(game.Shown("Canvas/QuestConfirm"));
 			string Page() => note.CurrentPage.Text_NoteIndex.text;
 			Assert.Equal("1 / 2", Page());

@@ -12,8 +12,6 @@ namespace Tests
 {
 	public class FrameworkTests
 	{
-		static DtWindowManager Windows => JSingleton<DtWindowManager>.Instance;
-
 		/// <summary>Job 13: scenes change by name and by type; the same scene again and a null or unknown one give false (the latter logged); windows open and close by type.</summary>
 		[Fact]
 		public async Task SceneAndWindowManagers()
@@ -39,10 +37,10 @@ namespace Tests
 			Assert.Same(logo, JScene.Current);
 			Assert.True(game.Shown("Canvas/Logo/Main/OpenLogIn"));
 
-			log = Play.Log(() => Windows.OpenUI(eUIType.Window_Rank));
+			log = Play.Log(() => Play.Windows.OpenUI(eUIType.Window_Rank));
 			Assert.True(game.Shown("Canvas/Rank/Close"));
 			Assert.Contains("<color=green>[Window_Rank] 열기!</color>", log);
-			Windows.CloseUI(eUIType.Window_Rank);
+			Play.Windows.CloseUI(eUIType.Window_Rank);
 			Assert.False(game.Shown("Canvas/Rank"));
 		}
 
@@ -51,7 +49,7 @@ namespace Tests
 		public void ButtonLockAndUnlock()
 		{
 			var game = Play.Lobby();
-			var page = Windows.Lobby.Page_Main;
+			var page = Play.Windows.Lobby.Page_Main;
 			var confirm = game.Get<Button>("Canvas/Lobby/Main/SelectGrade/Confirm");
 			int errors = 0;
 
@@ -79,7 +77,7 @@ namespace Tests
 		public void GroupButtonsFollowTheClickedButton()
 		{
 			var game = Play.Lobby();
-			var lobby = Windows.Lobby;
+			var lobby = Play.Windows.Lobby;
 			game.Get<Button>("Canvas/Lobby/StageSelect/Stages/Stage2").onClick.AddListener(lobby.DisableGroupButton);
 			game.Ok("click Canvas/Lobby/Main/OpenStageSelect");
 			game.Ok("click Canvas/Lobby/StageSelect/Stages/Stage2");
@@ -101,8 +99,8 @@ namespace Tests
 		public void ListItemsAndFocus()
 		{
 			var game = Game.Start();
-			var rank = Windows.Rank;
-			Windows.OpenUI(eUIType.Window_Rank);
+			var rank = Play.Windows.Rank;
+			Play.Windows.OpenUI(eUIType.Window_Rank);
 			rank.Init(7, "나", 1234);
 			var content = rank.Setting.ContentGo.transform;
 			var rows = JWindow_base.GetListItems<DtLstItem_Rank>(content).ToList();

@@ -4,6 +4,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using Zensator;
 using Zensator.DinoTower;
 
 // The engine stand-in is one world per process, so the tests run one at a time.
@@ -61,6 +62,8 @@ namespace Tests
 
 		public static DtStageActor Actors => DtScene_InGame.Instance.StageManagers.Actor;
 
+		public static DtWindowManager Windows => JSingleton<DtWindowManager>.Instance;
+
 		/// <summary>Taps a build tile and buys the tower of that menu button.</summary>
 		public static void Build(Game game, string tile, int button = 0)
 		{
@@ -77,6 +80,22 @@ namespace Tests
 				Assert.True(t < seconds, "timed out");
 				game.Ok("wait 0");
 			}
+		}
+
+		/// <summary>Waits until the quiz buttons are unlocked (the question is shown).</summary>
+		public static void QuizReady(Game game)
+		{
+			Until(game, () => !Windows.WindowImage.Lock_QuestButtons.gameObject.activeSelf, 10);
+		}
+
+		/// <summary>Once the quiz is ready, clicks the first shown answer button that is right (or wrong); returns its index.</summary>
+		public static int Answer(Game game, bool right)
+		{
+			QuizReady(game);
+			var quest = Windows.InGame.Quest;
+			int i = Array.FindIndex(quest.UI.Answers, b => b.gameObject.activeSelf && (b.Data.TextValue == quest.Data.CurrentQuest.Answer) == right);
+			game.Ok("click Canvas/InGame/Quest/Answer" + i);
+			return i;
 		}
 
 		/// <summary>What the game and the engine write to the console while the action runs.</summary>

@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Host;
 using UnityEngine.UI;
 using Xunit;
-using Zensator;
 using Zensator.DinoTower;
 
 namespace Tests
@@ -14,28 +12,7 @@ namespace Tests
 	{
 		const string Page = "Canvas/InGame/Quest/";
 
-		static DtWindowManager Windows => JSingleton<DtWindowManager>.Instance;
-
-		static DtDataInfo_QuestTable Current => Windows.InGame.Quest.Data.CurrentQuest;
-
-		/// <summary>Waits until the answer buttons are unlocked (the question is shown).</summary>
-		static void Ready(Game game)
-		{
-			for (int i = 0; Windows.WindowImage.Lock_QuestButtons.gameObject.activeSelf; i++)
-			{
-				Assert.True(i < 300, "quiz stays locked");
-				game.Ok("wait 0");
-			}
-		}
-
-		/// <summary>Clicks the first shown answer button that is right (or wrong); returns its index.</summary>
-		static int Answer(Game game, bool right)
-		{
-			var answers = Windows.InGame.Quest.UI.Answers;
-			int i = Array.FindIndex(answers, b => b.gameObject.activeSelf && (b.Data.TextValue == Current.Answer) == right);
-			game.Ok($"click {Page}Answer{i}");
-			return i;
-		}
+		static DtDataInfo_QuestTable Current => Play.Windows.InGame.Quest.Data.CurrentQuest;
 
 		/// <summary>Job 10: a four-choice question, hint popup, a right answer (+30 gold, combo), then an OX question answered wrong.</summary>
 		[Fact]
@@ -64,14 +41,14 @@ namespace Tests
 			Assert.Equal(1, DOTween.timeScale);
 
 			int first = Current.Key;
-			int right = Answer(game, true);
+			int right = Play.Answer(game, true);
 			var stage = DtDataCenter.CurrentStage;
 			Assert.Equal((130, 1, 1, 1), (stage.Gold, stage.Combo, stage.MaxCombo, stage.QuestCollectCount));
 			Assert.True(game.Shown($"{Page}Answer{right}/Img_Collect"));
 			Assert.False(game.Shown("Canvas/InGame/Production/Warnning"));
 			Assert.Equal("not clickable: " + Page + "Answer0", game.Do("click " + Page + "Answer0"));
 
-			Ready(game);
+			Play.QuizReady(game);
 			Assert.NotEqual(first, Current.Key);
 			Assert.Equal(eQuestType.OX, Current.QuestType);
 			Assert.Equal(Current.Description, game.Get<Text>(Page + "QuestionArea/Question").text);
@@ -79,14 +56,14 @@ namespace Tests
 			Assert.False(game.Shown(Page + "Answer2") || game.Shown(Page + "Answer3"));
 
 			int key = Current.Key;
-			int wrong = Answer(game, false);
+			int wrong = Play.Answer(game, false);
 			Assert.True(game.Shown("Canvas/InGame/Production/Warnning"));
 			Assert.True(game.Shown($"{Page}Answer{wrong}/Img_Wrong"));
-			Assert.Equal(new[] { key }, Windows.QuestConfirm.MyWrongQuestKey);
+			Assert.Equal(new[] { key }, Play.Windows.QuestConfirm.MyWrongQuestKey);
 			Assert.Equal((130, 1, 2), (stage.Gold, stage.QuestInCollectCount, stage.QuestSolvedNumber));
 			game.Ok("wait 0.6");
 			Assert.False(game.Shown("Canvas/InGame/Production/Warnning"));
-			Ready(game);
+			Play.QuizReady(game);
 			Assert.NotEqual(key, Current.Key);
 		}
 
@@ -98,13 +75,13 @@ namespace Tests
 			var keys = new List<int>();
 			for (int i = 0; i < 6; i++)
 			{
-				Ready(game);
+				Play.QuizReady(game);
 				keys.Add(Current.Key);
-				Answer(game, false);
+				Play.Answer(game, false);
 			}
 			Assert.Equal(new[] { 1, 2, 3 }, keys.Take(3).OrderBy(k => k));
 			Assert.Equal(new[] { 1, 2, 3 }, keys.Skip(3).OrderBy(k => k));
-			Assert.Equal(keys.Take(3), Windows.QuestConfirm.MyWrongQuestKey);
+			Assert.Equal(keys.Take(3), Play.Windows.QuestConfirm.MyWrongQuestKey);
 			Assert.Equal((3, 6, 0), (DtDataCenter.CurrentStage.QuestInCollectCount, DtDataCenter.CurrentStage.QuestSolvedNumber, DtDataCenter.CurrentStage.Combo));
 		}
 	}

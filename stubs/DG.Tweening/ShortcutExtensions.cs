@@ -12,36 +12,38 @@ namespace DG.Tweening
 			return DOTween.Add(new Tweener(target, duration, setup));
 		}
 
-		static float Lerp(float a, float b, float p)
+		// A value tweened from where it is when the tween starts (endValue added to it when relative) to endValue.
+		static Tweener ToFloat(object target, float duration, System.Func<float> get, System.Action<float> set, float endValue)
 		{
-			return a + (b - a) * p;
+			return To(target, duration, rel =>
+			{
+				float s = get(), e = rel ? s + endValue : endValue;
+				return p => set(s + (e - s) * p);
+			});
+		}
+
+		static Tweener ToVector(object target, float duration, System.Func<Vector3> get, System.Action<Vector3> set, Vector3 endValue)
+		{
+			return To(target, duration, rel =>
+			{
+				Vector3 s = get(), e = rel ? s + endValue : endValue;
+				return p => set(s + (e - s) * p);
+			});
 		}
 
 		public static Tweener DOFade(this Graphic g, float endValue, float duration)
 		{
-			return To(g, duration, rel =>
-			{
-				float s = g.color.a, e = rel ? s + endValue : endValue;
-				return p => { Color c = g.color; c.a = Lerp(s, e, p); g.color = c; };
-			});
+			return ToFloat(g, duration, () => g.color.a, a => { Color c = g.color; c.a = a; g.color = c; }, endValue);
 		}
 
 		public static Tweener DOFade(this CanvasGroup cg, float endValue, float duration)
 		{
-			return To(cg, duration, rel =>
-			{
-				float s = cg.alpha, e = rel ? s + endValue : endValue;
-				return p => cg.alpha = Lerp(s, e, p);
-			});
+			return ToFloat(cg, duration, () => cg.alpha, a => cg.alpha = a, endValue);
 		}
 
 		public static Tweener DOFillAmount(this Image image, float endValue, float duration)
 		{
-			return To(image, duration, rel =>
-			{
-				float s = image.fillAmount, e = rel ? s + endValue : endValue;
-				return p => image.fillAmount = Lerp(s, e, p);
-			});
+			return ToFloat(image, duration, () => image.fillAmount, f => image.fillAmount = f, endValue);
 		}
 
 		/// <summary>Types the text in: the first chars of the new string, growing with the progress, then all of it.</summary>
@@ -52,47 +54,27 @@ namespace DG.Tweening
 
 		public static Tweener DOAnchorPos(this RectTransform rt, Vector2 endValue, float duration)
 		{
-			return To(rt, duration, rel =>
-			{
-				Vector2 s = rt.anchoredPosition, e = rel ? s + endValue : endValue;
-				return p => rt.anchoredPosition = s + (e - s) * p;
-			});
+			return ToVector(rt, duration, () => rt.anchoredPosition, v => rt.anchoredPosition = v, endValue);
 		}
 
 		public static Tweener DOSizeDelta(this RectTransform rt, Vector2 endValue, float duration)
 		{
-			return To(rt, duration, rel =>
-			{
-				Vector2 s = rt.sizeDelta, e = rel ? s + endValue : endValue;
-				return p => rt.sizeDelta = s + (e - s) * p;
-			});
+			return ToVector(rt, duration, () => rt.sizeDelta, v => rt.sizeDelta = v, endValue);
 		}
 
 		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
 		{
-			return To(t, duration, rel =>
-			{
-				Vector3 s = t.position, e = rel ? s + endValue : endValue;
-				return p => t.position = s + (e - s) * p;
-			});
+			return ToVector(t, duration, () => t.position, v => t.position = v, endValue);
 		}
 
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
 		{
-			return To(t, duration, rel =>
-			{
-				Vector3 s = t.localScale, e = rel ? s + endValue : endValue;
-				return p => t.localScale = s + (e - s) * p;
-			});
+			return ToVector(t, duration, () => t.localScale, v => t.localScale = v, endValue);
 		}
 
 		public static Tweener DOScaleX(this Transform t, float endValue, float duration)
 		{
-			return To(t, duration, rel =>
-			{
-				float s = t.localScale.x, e = rel ? s + endValue : endValue;
-				return p => { Vector3 v = t.localScale; v.x = Lerp(s, e, p); t.localScale = v; };
-			});
+			return ToFloat(t, duration, () => t.localScale.x, x => { Vector3 v = t.localScale; v.x = x; t.localScale = v; }, endValue);
 		}
 
 		static readonly System.Random _shakeRandom = new System.Random(1);
