@@ -52,7 +52,7 @@ namespace Zensator
 		{
 			bool value = go.activeSelf;
 			go.SetActive(!value);
-			return value;
+			return !value;
 		}
 
 		

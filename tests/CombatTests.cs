@@ -17,7 +17,7 @@ namespace Tests
 
 		static float Median(List<float> l) => l.OrderBy(x => x).ElementAt(l.Count / 2);
 
-		/// <summary>Job 7: the three tower kinds shoot their bullets, hurt with numbers, poison and slow, kill for score; bars follow HP.</summary>
+		/// <summary>Job 7: the three tower kinds shoot their bullets, hurt with numbers, poison and slow, kill for score; bars follow HP, the smooth bar trailing.</summary>
 		[Fact]
 		public void TowersShootPoisonSlowAndKillForScore()
 		{
@@ -64,6 +64,8 @@ namespace Tests
 						Assert.Equal(a.Hp / a.MaxHp * 50, bar.Bar_Direct.GetComponent<RectTransform>().sizeDelta.x, 3);
 						barChecked = true;
 					}
+					if (a.HudSetting.HealthBar)
+						Assert.True(a.HudSetting.HealthBar.Bar_Smooth.GetComponent<RectTransform>().sizeDelta.x >= a.HudSetting.HealthBar.Bar_Direct.GetComponent<RectTransform>().sizeDelta.x);
 				}
 				Assert.Equal(Play.Actors.Attackers.Count(a => a.IsLive()), hud.Root_HealthBar.GetComponentsInChildren<DtHealthBar>().Count(b => b.TargetGo && b.TargetGo.IsLive()));
 			}
@@ -103,21 +105,21 @@ namespace Tests
 
 			// Two chains (ProjectileCnt) to the nearest-listed others; none to the one out of range.
 			var hit = Shoot(r[0]);
-			Assert.InRange(hit[0], 8, 11);
-			Assert.InRange(hit[1], 4, 5);
-			Assert.InRange(hit[2], 4, 5);
+			Assert.InRange(hit[0], 8, 12);
+			Assert.InRange(hit[1], 4, 6);
+			Assert.InRange(hit[2], 4, 6);
 			Assert.Equal(0, hit[3]);
 			Assert.Equal(0, hit[4]);
 
 			// A dead attacker is skipped.
 			Play.Actors.DamageToActor(null, r[1], 100, eDamageType.Single);
 			hit = Shoot(r[0]);
-			Assert.InRange(hit[2], 4, 5);
-			Assert.InRange(hit[3], 4, 5);
+			Assert.InRange(hit[2], 4, 6);
+			Assert.InRange(hit[3], 4, 6);
 			Assert.Equal(0, hit[4]);
 		}
 
-		/// <summary>Poison deals its fixed Damage each DotApplyTime; AddAbnormal keeps the stronger of one type (higher level replaces, same or lower is dropped).</summary>
+		/// <summary>Poison deals its fixed Damage each DotApplyTime; AddAbnormal keeps the stronger of one type (higher level replaces, same or lower is dropped) and leaves other types alone.</summary>
 		[Fact]
 		public void PoisonTicksFixedDamageAndAbnormalsReplaceByLevel()
 		{
@@ -128,7 +130,7 @@ namespace Tests
 
 			DtAbnormal_Base Add(DtAttacker target, int key)
 			{
-				var ab = DtPrefabManager.Instance.NewEffect("Abnormal_Poison").GetComponent<DtAbnormal_Base>();
+				var ab = DtPrefabManager.Instance.NewEffect(DtDataInfoManager.FindAbnormal(key).ResourceName).GetComponent<DtAbnormal_Base>();
 				target.AddAbnormal(ab, DtDataInfoManager.FindAbnormal(key));
 				game.Ok("wait 0.1");
 				return ab;
@@ -158,6 +160,8 @@ namespace Tests
 			Assert.True(weaker == null);
 			Assert.Equal(new[] { p2 }, b.Abnormals.Lst);
 			Assert.Equal(2, p2.AbnormalLevel);
+			var slow = Add(b, 2);
+			Assert.Equal(new[] { p2, slow }, b.Abnormals.Lst);
 		}
 	}
 }

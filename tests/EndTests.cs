@@ -12,7 +12,7 @@ namespace Tests
 
 		static string[] Texts(Game game) => new[] { "Text_Title", "Text_Score", "Text_AnswerCount", "Text_ErrorCount", "Text_MaxCombo" }.Select(n => game.Get<Text>(Result + n).text).ToArray();
 
-		/// <summary>Job 12: hearts run out (no towers) -> "Lose" result that fades in before its buttons work; rank window; next stage restarts.</summary>
+		/// <summary>Job 12: hearts run out (no towers) -> "Lose" result that fades in before its buttons work; rank window; next stage restarts, and the next result's frame pulses again.</summary>
 		[Fact]
 		public void GameOverShowsTheResultRankAndNextStage()
 		{
@@ -44,6 +44,15 @@ namespace Tests
 			Assert.Equal((5, 100, 0, 0), (DtCastle.Instance.HeartCount, DtDataCenter.CurrentStage.Gold, DtScene_InGame.Instance.StageManagers.Actor.AttackerCount, DtScene_InGame.Instance.StageManagers.Wave.CurrentWaveIndex));
 			game.Ok("wait 5");
 			Assert.True(game.Shown("Canvas/InGame/GameInfo"));
+
+			// The frame pulse that NextStage killed runs again on the next result.
+			game.Ok("click Canvas/InGame/GameInfo/Skip");
+			Play.Until(game, () => game.Shown("Canvas/Result"), 160);
+			game.Ok("wait 1.5");
+			var frame = Play.Windows.GameResult.ConrfirmButton.BtFrame;
+			float alpha = frame.color.a;
+			game.Ok("wait 0.3");
+			Assert.NotEqual(alpha, frame.color.a);
 		}
 
 		/// <summary>Killing the last wave clears ("WIN"); the notebook pages through the wrong answers, wrapping; Back returns to the lobby.</summary>

@@ -115,6 +115,9 @@ namespace Tests
 			Assert.Same(content, added.transform.parent);
 			Assert.Equal((Vector3.zero, Vector3.one), (added.transform.localPosition, added.transform.localScale));
 			Assert.True(added.MyBoxMark.activeSelf);
+			added.Init(50, "ZENSATOR_50", 1);
+			Assert.False(added.MyBoxMark.activeSelf);
+			Assert.True(rank.ToggleOpenClose(added.MyBoxMark));
 			JWindow_base.RemoveListItem<DtLstItem_Rank>(content, r => r.RankIndex > 10);
 			game.Ok("wait 0");
 			Assert.Equal(Enumerable.Range(1, 10), JWindow_base.GetListItems<DtLstItem_Rank>(content).Select(r => r.RankIndex));
@@ -203,7 +206,7 @@ namespace Tests
 			Assert.Null(inv.GetCardSlot(eSkillSlot.Skin));
 		}
 
-		/// <summary>Job 13: world to tile rounds by adding half a unit and truncating toward zero; tile to world scales by the tile size.</summary>
+		/// <summary>Job 13: world to tile rounds by adding half a unit and truncating toward zero; tile to world scales by the tile size and adds the start offset back.</summary>
 		[Fact]
 		public void TileConversions()
 		{
@@ -215,14 +218,17 @@ namespace Tests
 				DtBase.TileWidth = 2;
 				Assert.Equal(6f, DtBase.TileToWorldX(3));
 				Assert.Equal(1f, DtBase.WorldToTileX(2.6f));
+				DtBase.TileStartX = 1;
+				Assert.Equal(3f, DtBase.TileToWorldX(DtBase.WorldToTileX(3f)));
 			}
 			finally
 			{
 				DtBase.TileWidth = width;
+				DtBase.TileStartX = 0;
 			}
 		}
 
-		/// <summary>Job 13: in a played stage: actor searches by range and type, and damage that scores only for a defender's killing hit, with its number HUD.</summary>
+		/// <summary>Job 13: in a played stage: actor searches by range, type and cone, and damage that scores only for a defender's killing hit, with its number HUD.</summary>
 		[Fact]
 		public void StageActorSearchesAndDamage()
 		{
@@ -242,6 +248,7 @@ namespace Tests
 			Assert.Null(actors.SearchActor(new Vector3(4, 0, 2), 1f, eActorType.Defender));
 			Assert.Same(tower, actors.SearchNearestActor(new Vector3(3.2f, 0, 3), 10f, eActorType.Defender));
 			Assert.Null(actors.SearchNearestActor(new Vector3(4, 0, 0), 1f, eActorType.Defender));
+			Assert.Equal(new DtActor[] { tower }, actors.SearchActors(new Vector3(3, 0, 3), 10f, eActorType.Defender, new Vector3(1, 0, 0), 90f));
 			Assert.Equal(3, actors.SearchActors(new Vector3(0, 0, 3), 0.5f, eActorType.Attacker).Count());
 
 			int score = DtDataCenter.CurrentStage.Score;

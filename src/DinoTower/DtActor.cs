@@ -196,9 +196,7 @@ namespace Zensator.DinoTower
                 case eDamageType.Dot: { OnHitDoT(); break; }
                 case eDamageType.Range: { OnHitRange(); break; }
                 case eDamageType.Channel: { OnHitChannel(); break; }
-                // Chain goes to OnHitChannel, so overriding OnHitChain has no effect on hits
-                // received here.
-                case eDamageType.Chain: { OnHitChannel(); break; }
+                case eDamageType.Chain: { OnHitChain(); break; }
             }
         }
         protected virtual void OnHitSingle() { }

@@ -102,12 +102,12 @@ namespace Zensator.DinoTower
         /// </summary>
         public static float TileToWorldX(float tileX)
         {
-            return -TileStartX + tileX * TileWidth;
+            return TileStartX + tileX * TileWidth;
         }
 
         public static float TileToWorldZ(float tileZ)
         {
-            return -TileStartZ + tileZ * TileHeight;
+            return TileStartZ + tileZ * TileHeight;
         }
     }
 
@@ -250,7 +250,7 @@ namespace Zensator.DinoTower
         public DtDefender NewDefender(string defenderName, Vector3 position, Quaternion rotate)
         {
             // Example path: "02. Actor/02. Defender/" + defenderName.
-            var obj = GameObject.Instantiate(Resources.Load<GameObject>(DtConstValue.DefaultPath_Defender + defenderName));
+            var obj = GameObject.Instantiate(Resources.Load<GameObject>(DtConstValue.DefaultPath_Defender + defenderName), position, rotate, null);
             obj.gameObject.SetActive(true);
 
             return obj.GetComponent<DtDefender>();

@@ -21,7 +21,7 @@ namespace Zensator.DinoTower
         /// <summary>
         /// Rolled once per bullet, so the damage dealt and the damage number shown are the same.
         /// </summary>
-        public float AttackPower { get { return _attackPower ??= JUtil.RandomRange(CombatData.MinDamage, CombatData.MaxDamage); } }
+        public float AttackPower { get { return _attackPower ??= JUtil.RandomRange(CombatData.MinDamage, CombatData.MaxDamage + 1); } }
         float? _attackPower;
         public float AttackRange { get { return CombatData.AttackRange; } }
         public float AttackEffectRange { get { return CombatData.AttackEffectRange; } }
@@ -108,7 +108,7 @@ namespace Zensator.DinoTower
             }
 
             //버프 확률 체크
-            var percentage = UnityEngine.Random.Range(0, 101);
+            var percentage = UnityEngine.Random.Range(1, 101);
             if (percentage > buffInfo.OccurrenceProbability)
             {
                 return;

@@ -30,10 +30,10 @@ namespace Zensator.DinoTower
         public DtTileMap MyTile;
   
         /// <summary>
-        /// UnityEngine.Random.Range with int arguments excludes the upper bound, so MinDamage 5 and
-        /// MaxDamage 8 gives 5, 6 or 7, never 8.
+        /// UnityEngine.Random.Range with int arguments excludes the upper bound, hence the + 1, so
+        /// MinDamage 5 and MaxDamage 8 gives 5, 6, 7 or 8.
         /// </summary>
-        public virtual int AttackPower => Random.Range(DataInfo.Defender.CombatData.MinDamage, DataInfo.Defender.CombatData.MaxDamage);
+        public virtual int AttackPower => Random.Range(DataInfo.Defender.CombatData.MinDamage, DataInfo.Defender.CombatData.MaxDamage + 1);
 
         public bool RandomTargetDefender = true;
 
@@ -171,9 +171,8 @@ namespace Zensator.DinoTower
 
             float atkRange = DataInfo.Defender.CombatData.AttackRange;
             _attackTarget = StageActor.SearchActor(Position, atkRange, eActorType.Attacker, RandomTargetDefender);
-            // The second clause needs the state to be both None and Die at once, so it never
-            // holds; only a null search result sends the tower to Idle.
-            if (_attackTarget == null || (_attackTarget != null && ((DtAttacker)_attackTarget).AttackerActionState == eAttackerState.None && ((DtAttacker)_attackTarget).AttackerActionState == eAttackerState.Die))
+            // No target, or one in the None or Die state, sends the tower to Idle.
+            if (_attackTarget == null || (_attackTarget != null && (((DtAttacker)_attackTarget).AttackerActionState == eAttackerState.None || ((DtAttacker)_attackTarget).AttackerActionState == eAttackerState.Die)))
             {
                 DefenderActionState = eDefenderState.Idle;
                 ActorState._animator.SetTrigger(AniTriggerName.AttackStop);

@@ -19,6 +19,7 @@ namespace Zensator.DinoTower
 
             RectTransformUtility.ScreenPointToWorldPointInRectangle(JSingleton<DtWindowManager>.Instance.CanvasUI.RtMain,
                 targetUIpos, DtRoot.Instance.Setting.MainCamera, out targetPos);
+            TargetPos = targetPos;
         }
 
         public void Update()

@@ -68,10 +68,10 @@ namespace Zensator.DinoTower
 
             Vector3 originPos;
 
-            // Here the offset is added to the world position before it is projected to the screen.
+            // As in updatePosition, the offset is added after projection, in screen space.
             RectTransformUtility.ScreenPointToWorldPointInRectangle(
                 DtHudManager.Instance.GameCanvas.GetComponent<RectTransform>(),
-                DtHudManager.Instance.MainCamera.WorldToScreenPoint(this.TargetGo.Position + this.OffsetPos),
+                DtHudManager.Instance.MainCamera.WorldToScreenPoint(this.TargetGo.Position) + this.OffsetPos,
                 DtHudManager.Instance.MainCamera,
                 out originPos);
 
@@ -116,7 +116,7 @@ namespace Zensator.DinoTower
             RectTransform barSmoothRt = Bar_Smooth.GetComponent<RectTransform>();
 
             float sz = (barSmoothRt.sizeDelta.x - barDirectRt.sizeDelta.x) * (Time.deltaTime * 0.1f/*speed*/);
-            Vector2 tmpSz = barDirectRt.sizeDelta - new Vector2(sz, 0);
+            Vector2 tmpSz = barSmoothRt.sizeDelta - new Vector2(sz, 0);
             barSmoothRt.sizeDelta = tmpSz;
         }
     }

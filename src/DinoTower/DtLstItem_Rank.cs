@@ -17,8 +17,8 @@ namespace Zensator.DinoTower {
         public GameObject BronzeMedal;
 
         /// <summary>
-        /// The rank number is one-based. An empty name marks the player's own entry; the mark is
-        /// only ever switched on here, never off, so reused items keep it.
+        /// The rank number is one-based. An empty name marks the player's own entry; any other name
+        /// switches the mark off, so reused items don't keep it.
         /// </summary>
         public void Init(int rank, string name, int score) {
             RankIndex = rank;
@@ -29,6 +29,8 @@ namespace Zensator.DinoTower {
             SetViewRankIndex(rank);
             if (name == "") {
                 MyBoxMark.SetActive(true);
+            } else {
+                MyBoxMark.SetActive(false);
             }
         }
         /// <summary>

@@ -45,6 +45,9 @@ namespace Zensator.DinoTower
 			// Stopping by name only affects coroutines started with their string name.
 			StopCoroutine("SetGameStartNotice");
 			StopCoroutine("StartCountNotice");
+			// The start notice runs on tweens of its image and text, so those are killed too.
+			DOTween.Kill(this.Img_GameStartNotice.gameObject.GetComponent<RectTransform>());
+			DOTween.Kill(this.Text_GameStartNotice);
 
 			for(int i = 0; i < this.CountLetterRoot.childCount; i++)
 			{

@@ -264,8 +264,8 @@ namespace Zensator.DinoTower
         }
         
         /// <summary>
-        /// Resume mirrors Pause, restoring speed 1 rather than any earlier speed, and Play restarts
-        /// particles that were already stopped before the pause.
+        /// Resume mirrors Pause, restoring speed 1 rather than any earlier speed, and plays on only
+        /// the particles that the pause stopped.
         /// </summary>
         public void Resume()
         {
@@ -279,7 +279,8 @@ namespace Zensator.DinoTower
                     actor.AnimatorSpeed = 1f;
             group.GetComponentsInChildren<ParticleSystem>().ForEach(ps =>
             {
-                ps.Play();
+                if (ps.isPaused)
+                    ps.Play();
             });
             DtObjectManager.Instance.GetGroupObject(DtObjectManager.eObjectType.Background).GetComponentsInChildren<Animator>().ForEach(am =>
             {

@@ -182,12 +182,10 @@ namespace Zensator.DinoTower
         
         public IEnumerable<DtActor> SearchActors(Vector3 center, float range, eActorType actorType, Vector3 dir, float angle)
         {
-            // Angles are measured between position vectors from the world origin, not around
-            // center, so this only approximates a cone facing dir.
-            float angleOffset = Vector3.Angle(center, center + dir);
+            // Angles are measured around center, between dir and the way to each actor.
             float angleScale = angle * 0.5f;
             return SearchActors(center, range, actorType).Where
-                (a => Mathf.DeltaAngle(angleOffset, Vector3.Angle(center, a.Position)) < angleScale);
+                (a => Vector3.Angle(dir, a.Position - center) < angleScale);
         }
 
         public DtActor SearchNearestActor(Vector3 center, float range, eActorType actorType)

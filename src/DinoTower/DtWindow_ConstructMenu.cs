@@ -29,9 +29,9 @@ namespace Zensator.DinoTower
 		{
 			foreach (var item in Buttons)
 			{
-				// DestroyImmediate removes buttons at once so a quick re-enable does not briefly
-				// see old ones.
-				DestroyImmediate(item.gameObject);
+				// Destroy, since an immediate destroy is refused while the window is being
+				// deactivated; the list is cleared so a re-enable builds new buttons only.
+				Destroy(item.gameObject);
 			}
 			Buttons.Clear();
 		}

@@ -52,14 +52,16 @@ namespace Zensator.DinoTower
 			}
 
 			/// <summary>
-			/// Stops every loop from restarting; tweens already running still finish, but their
-			/// completion flags stay cleared until the window sets them again.
+			/// Stops the button and pointer loops from restarting; tweens already running still
+			/// finish, but their completion flags stay cleared until the window sets them again. The
+			/// frame pulse is re-armed, since a killed pulse never sets its flag again.
 			/// </summary>
 			public void Reset()
 			{
 				this.BtAnimationCall = false;
 				this.Pointer1AnimationCall = false;
 				this.Pointer2AnimationCall = false;
+				this.FrameFill = true;
 
 				this.BtFrame.gameObject.SetActive(true);
 				this.Pointer1Rt.anchoredPosition = this.Pointer1PosOri;
@@ -117,7 +119,7 @@ namespace Zensator.DinoTower
 				}
 
 				// The frame pulses from alpha 0.3 back to 1 and is never gated by Reset, so it
-				// loops whenever updateAnimation is called.
+				// loops whenever updateAnimation is called; Reset re-arms it.
 				if(this.FrameFill)
 				{
 					this.FrameFill = false;

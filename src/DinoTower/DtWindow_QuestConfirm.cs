@@ -94,7 +94,7 @@ namespace Zensator.DinoTower
 
 			// Index wraps around, so from the first question Back goes to the last.
 			if(this.CurrentQuestIndex < 0)
-				this.CurrentQuestIndex = this.MyWrongQuestKey.Count - 1;
+				this.CurrentQuestIndex = this.QuestDatas.Count - 1;
 
 			JLogger.ColorWrite(eLogColor.YELLOW, "인덱스 몇? {0}", this.CurrentQuestIndex);
 
@@ -124,7 +124,7 @@ namespace Zensator.DinoTower
 			this.CurrentQuestIndex++;
 
 			// Index wraps from the last question back to the first.
-			if(this.CurrentQuestIndex > this.MyWrongQuestKey.Count - 1)
+			if(this.CurrentQuestIndex > this.QuestDatas.Count - 1)
 				this.CurrentQuestIndex = 0;
 
 			JLogger.ColorWrite(eLogColor.YELLOW, "인덱스 몇? {0}", this.CurrentQuestIndex);

@@ -161,6 +161,7 @@ namespace UnityEngine
 		bool _playing, _paused;
 
 		public bool isPlaying => _playing && !_paused;
+		public bool isPaused => _paused;
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 
