@@ -58,14 +58,14 @@ namespace Tests
 					if (a.AttackerActionState == eAttackerState.Move && last.TryGetValue(a, out var p) && a.DataInfo_Attacker.Name == "Boss")
 						(live.Contains(eAbnormalType.Slow) ? slowSteps : steps).Add(Vector3.Distance(a.Position, p));
 					last[a] = a.Position;
+					var bar = a.HudSetting.HealthBar;
 					if (!barChecked && a.Hp < a.MaxHp)
 					{
-						var bar = a.HudSetting.HealthBar;
 						Assert.Equal(a.Hp / a.MaxHp * 50, bar.Bar_Direct.GetComponent<RectTransform>().sizeDelta.x, 3);
 						barChecked = true;
 					}
-					if (a.HudSetting.HealthBar)
-						Assert.True(a.HudSetting.HealthBar.Bar_Smooth.GetComponent<RectTransform>().sizeDelta.x >= a.HudSetting.HealthBar.Bar_Direct.GetComponent<RectTransform>().sizeDelta.x);
+					if (bar)
+						Assert.True(bar.Bar_Smooth.GetComponent<RectTransform>().sizeDelta.x >= bar.Bar_Direct.GetComponent<RectTransform>().sizeDelta.x);
 				}
 				Assert.Equal(Play.Actors.Attackers.Count(a => a.IsLive()), hud.Root_HealthBar.GetComponentsInChildren<DtHealthBar>().Count(b => b.TargetGo && b.TargetGo.IsLive()));
 			}
