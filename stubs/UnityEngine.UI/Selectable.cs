@@ -1,6 +1,7 @@
 // Stand-in for Unity UI (UnityEngine.UI): the controls (Button, Toggle, Slider, InputField, Dropdown) and their shared Selectable state.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -34,7 +35,7 @@ namespace UnityEngine.UI
 	public class Button : Selectable
 	{
 		[Serializable]
-		public class ButtonClickedEvent : UIEvent { }
+		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
@@ -42,7 +43,7 @@ namespace UnityEngine.UI
 	public class Toggle : Selectable
 	{
 		[Serializable]
-		public class ToggleEvent : UIEvent<bool> { }
+		public class ToggleEvent : UnityEvent<bool> { }
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] bool _isOn;
@@ -74,7 +75,7 @@ namespace UnityEngine.UI
 	public class Dropdown : Selectable
 	{
 		[Serializable]
-		public class DropdownEvent : UIEvent<int> { }
+		public class DropdownEvent : UnityEvent<int> { }
 
 		public DropdownEvent onValueChanged = new DropdownEvent();
 		[SerializeField] int _value;

@@ -1,9 +1,9 @@
-// Stand-in for Unity's UI events (UnityEvent): listeners added in code plus the calls a scene or prefab stores.
+// Stand-in for Unity's events (UnityEngine.Events.UnityEvent): listeners added in code plus the calls a scene or prefab stores.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-namespace UnityEngine.UI
+namespace UnityEngine.Events
 {
 	/// <summary>
 	/// Persistent calls are what the scene wiring holds: a target object and a method name (public or not) with an
@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 	/// hierarchy at its copy. Listeners added with AddListener are runtime only and are not copied, as in Unity.
 	/// </summary>
 	[Serializable]
-	public abstract class UIEventBase
+	public abstract class UnityEventBase
 	{
 		[Serializable]
 		public class PersistentCall
@@ -45,7 +45,7 @@ namespace UnityEngine.UI
 	}
 
 	[Serializable]
-	public class UIEvent : UIEventBase
+	public class UnityEvent : UnityEventBase
 	{
 		List<Action> _listeners;
 
@@ -63,7 +63,7 @@ namespace UnityEngine.UI
 	}
 
 	[Serializable]
-	public class UIEvent<T> : UIEventBase
+	public class UnityEvent<T> : UnityEventBase
 	{
 		List<Action<T>> _listeners;
 
