@@ -162,8 +162,7 @@ namespace Zensator.DinoTower
             // list sees it at its old spot.
             StageActor.AddActor(this);
 
-            var skinnedMesh = gameObject.GetComponentsInChildren<SkinnedMeshRenderer>(true).ToList();
-            ActorState.LstMatTarget = skinnedMesh;
+            ActorState.LstMatTarget = gameObject.GetComponentsInChildren<SkinnedMeshRenderer>(true).ToList();
 
             // 버프 부착
             Abnormals.Root = new GameObject("Abnormals").transform;

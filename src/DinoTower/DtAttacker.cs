@@ -397,8 +397,7 @@ namespace Zensator.DinoTower
                     Vector3 dir = nextTile - LocalPosition;
                     dir.Normalize();
 
-                    Vector3 dest2 = LocalPosition + dir * tempSpeed;
-                    LocalPosition = dest2;
+                    LocalPosition = LocalPosition + dir * tempSpeed;
                     // Snaps onto the tile within 0.05 so floating-point error does not leave the
                     // actor short of it.
                     if (Vector3.Distance(AMovement.NextTilePosition, LocalPosition) <= 0.05f)

@@ -33,8 +33,7 @@ namespace Zensator.DinoTower
             // MyIndex must be a valid construct menu index by the time this runs; the default of
             // -1 is not replaced here.
             DtDataInfo_Defender dinfo = DtDataInfoManager.FindDefender(DtRoot.Instance.StageUserInput.FindConstructDefenderInfo(MyIndex).DefenderKey);
-            Sprite sprite = DtPrefabManager.Instance.NewSpriteIcon(dinfo.IconPath);
-            Icon.sprite = sprite;
+            Icon.sprite = DtPrefabManager.Instance.NewSpriteIcon(dinfo.IconPath);
 
             // Uses the first Text found in children, not the Text_Cost field.
             Text text = GetComponentInChildren<Text>();

@@ -13,8 +13,7 @@ namespace Zensator.DinoTower
         public void Start()
         {
             Animator = gameObject.GetComponentInChildren<Animator>();
-            float animationSpeedSeed = Random.Range(0.5f, 1.5f);
-            AnimationSpeed = animationSpeedSeed;
+            AnimationSpeed = Random.Range(0.5f, 1.5f);
             Animator.speed = AnimationSpeed;
         }
        

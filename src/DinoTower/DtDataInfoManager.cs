@@ -459,8 +459,7 @@ namespace Zensator.DinoTower
         {
             if (DefenderInfos.ContainsKey(did))
             {
-                var result = DefenderInfos[did];
-                return result;
+                return DefenderInfos[did];
             }
 
             return null;
@@ -470,8 +469,7 @@ namespace Zensator.DinoTower
         {
             if (DefenderInfos.ContainsKey(did))
             {
-                var result = DefenderInfos[did];
-                return result;
+                return DefenderInfos[did];
             }
 
             // The default is not stored in DefenderInfos, and it keeps UpgradeLevel 1 from the

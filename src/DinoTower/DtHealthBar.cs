@@ -116,8 +116,7 @@ namespace Zensator.DinoTower
             RectTransform barSmoothRt = Bar_Smooth.GetComponent<RectTransform>();
 
             float sz = (barSmoothRt.sizeDelta.x - barDirectRt.sizeDelta.x) * (Time.deltaTime * 0.1f/*speed*/);
-            Vector2 tmpSz = barSmoothRt.sizeDelta - new Vector2(sz, 0);
-            barSmoothRt.sizeDelta = tmpSz;
+            barSmoothRt.sizeDelta = barSmoothRt.sizeDelta - new Vector2(sz, 0);
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Zensator.DinoTower
 
 					foreach(char value in strTime)
 					{
-						GameObject go = Instantiate(this.ChildLetter, this.CountLetterRoot) as GameObject;
+						GameObject go = Instantiate(this.ChildLetter, this.CountLetterRoot);
 
 						Sprite sp = CheckLetter(value.ToString());
 

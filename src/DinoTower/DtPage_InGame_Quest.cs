@@ -330,8 +330,7 @@ namespace Zensator.DinoTower
         {
             InGame.Hint.gameObject.SetActive(true);
 
-            string strHint = Data.CurrentQuest.Hint;
-            InGame.Hint.InitHint(strHint);
+            InGame.Hint.InitHint(Data.CurrentQuest.Hint);
         }
 
         //======

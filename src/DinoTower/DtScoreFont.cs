@@ -23,9 +23,7 @@ namespace Zensator.DinoTower
 
             for (int i = 0; i < text.Length; ++i)
             {
-                char c = text[i];
-
-                CreateLetter(this.transform, c.ToString());
+                CreateLetter(this.transform, text[i].ToString());
             }
 
             this.MyRt.SetParent(parent);

@@ -143,8 +143,7 @@ namespace Zensator.DinoTower
                     return null;
                 if (1 == ls.Count)
                     return ls.FirstOrDefault();
-                var index = UnityEngine.Random.Range(0, ls.Count);
-                return ls[index];
+                return ls[UnityEngine.Random.Range(0, ls.Count)];
             }
 
             return l.FirstOrDefault();
@@ -176,8 +175,7 @@ namespace Zensator.DinoTower
                 return SearchActor(center, range, actorType, random: true);
             if (1 == ls.Count)
                 return ls.FirstOrDefault();
-            var index = UnityEngine.Random.Range(0, ls.Count);
-            return ls[index];
+            return ls[UnityEngine.Random.Range(0, ls.Count)];
         }
         
         public IEnumerable<DtActor> SearchActors(Vector3 center, float range, eActorType actorType, Vector3 dir, float angle)
@@ -213,8 +211,7 @@ namespace Zensator.DinoTower
             {
                 var score = ((DtAttacker)target).DataInfo_Attacker.RewardScore;
                 DtDataCenter.CurrentStage.Score += score;
-                string scoreStr = "+" + score;
-                DtHudManager.Instance.CreateScoreFont(hitter, scoreStr);
+                DtHudManager.Instance.CreateScoreFont(hitter, "+" + score);
             }
             
             target.OnHit(damageType);

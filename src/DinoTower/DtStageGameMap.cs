@@ -132,8 +132,7 @@ namespace Zensator.DinoTower
             if (tileX < 0 || tileX >= DtBase.TileCountX || tileZ < 0 || tileZ >= DtBase.TileCountZ)
                 return null;
 
-            var idx = tileZ * DtBase.TileCountX + tileX;
-            return _tileMaps[idx];
+            return _tileMaps[tileZ * DtBase.TileCountX + tileX];
         }
         
         public DtTileMap GetTileMapByWorldPosition(Vector3 worldPos)
@@ -151,14 +150,12 @@ namespace Zensator.DinoTower
 
         public eTileState GetMapState(int tileX, int tileZ)
         {
-            var tile = GetTileMap(tileX, tileZ);
-            return tile.State;
+            return GetTileMap(tileX, tileZ).State;
         }
 
         public void SetTileMap(int tileX, int tileZ, DtActor actor)
         {
-            var tile = GetTileMap(tileX, tileZ);
-            tile.Actor = actor;
+            GetTileMap(tileX, tileZ).Actor = actor;
         }
 
         public Vector3 GetStartPosition(int idx)
@@ -231,8 +228,7 @@ namespace Zensator.DinoTower
             Ray r = Camera.main.ScreenPointToRay(scnPos);
             if (p.Raycast(r, out float dist)) 
             {
-                var pos = r.GetPoint(dist);
-                return GetTileMapByWorldPosition(pos);
+                return GetTileMapByWorldPosition(r.GetPoint(dist));
             } 
 
             return null;

@@ -105,8 +105,7 @@ namespace Zensator.DinoTower
             WSetting.CurWaveAttackers = null;
 
             // 해당 웨이브에서 소환되는 어태커 리스트 조회
-            var findedWaveInfo = WSetting.StageAllAttackers.Where(d => d.Wave == WState.CurrentWave).ToList();
-            WSetting.CurWaveAttackers = findedWaveInfo;
+            WSetting.CurWaveAttackers = WSetting.StageAllAttackers.Where(d => d.Wave == WState.CurrentWave).ToList();
 
             WState.NextAttackerIndex = 0;
             WState.CurrentWaveAttackerCount = WSetting.CurWaveAttackers.Count;

@@ -82,11 +82,11 @@ namespace Zensator.DinoTower
 
 					// The shake leaves the button off its origin, so completion snaps it back
 					// before re-arming the loop.
-					this.ButtonRt.DOShakeAnchorPos(1f, 1f, 10, 90f).SetEase(Ease.OutQuad).onComplete += (DG.Tweening.TweenCallback)(() =>
+					this.ButtonRt.DOShakeAnchorPos(1f, 1f, 10, 90f).SetEase(Ease.OutQuad).onComplete += () =>
 					{
 						this.BtAnimationCall = true;
 						this.ButtonRt.anchoredPosition = this.ButtonPosOri;
-					});
+					};
 				}
 
 				if(this.Pointer1AnimationCall)

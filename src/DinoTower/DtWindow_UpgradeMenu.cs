@@ -57,8 +57,7 @@ namespace Zensator.DinoTower
 				// FindIndex returns -1 when the path is not in IconName, and indexing Icons with
 				// -1 throws.
 				int iconIndex = System.Array.FindIndex(IconName, d => iconName == d);
-				var icon = Icons[iconIndex];
-				UpgradeIcon.sprite = icon;
+				UpgradeIcon.sprite = Icons[iconIndex];
 				Text_CellCost.text = defender.CostSell.ToString();
 				Text_UpgradeCost.text = upgrade.Defender.CostBuy.ToString();
 			}
