@@ -371,7 +371,7 @@ namespace Zensator.DinoTower
         /// <summary>
         /// Holds card type ids, not cards; 0 means an empty slot.
         /// </summary>
-        public int[]                   CardSlots = new int[5];
+        public int[]                   CardSlots = new int[(int)eSkillSlot.Max];
         public Dictionary<int, JNetData_SkinCard> SkinCards = new Dictionary<int, JNetData_SkinCard>();
 
         public int  Crystal;
@@ -440,13 +440,13 @@ namespace Zensator.DinoTower
         public void ChangeCardSlot(JNetData_SkinCard skinCard)
         {
             // The skin card always takes slot 4, replacing whatever card id was stored there.
-            CardSlots[4] = skinCard._card_type;
+            CardSlots[(int)eSkillSlot.Skin] = skinCard._card_type;
         }
 
         public List<JNetData_SkillCard> CollectCardsInSlot_byEvent( eSkillEvent evt )
         {
             List<JNetData_SkillCard>  result = null;
-            for( int i = 0; i < 5; ++i )
+            for( int i = 0; i < (int)eSkillSlot.Max; ++i )
             {
                 var card = GetCardSlotIndex(i);
             }
