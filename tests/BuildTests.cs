@@ -13,7 +13,7 @@ namespace Tests
 
 		static DtTileMap Tile(int x, int z) => DtScene_InGame.Instance.StageManagers.GameMap.GetTileMap(x, z);
 
-		/// <summary>Job 6: a tapped build tile opens one button per level-1 tower with icon and cost; buying places the tower.</summary>
+		/// <summary>A tapped build tile opens one button per level-1 tower with icon and cost; buying places the tower.</summary>
 		[Fact]
 		public void TappingABuildTileOpensTheMenuAndBuysATower()
 		{

@@ -17,7 +17,7 @@ namespace Tests
 
 		static float Median(List<float> l) => l.OrderBy(x => x).ElementAt(l.Count / 2);
 
-		/// <summary>Job 7: the three tower kinds shoot their bullets, hurt with numbers, poison and slow, kill for score; bars follow HP, the smooth bar trailing.</summary>
+		/// <summary>The three tower kinds shoot their bullets, hurt with numbers, poison and slow, kill for score; bars follow HP, the smooth bar trailing.</summary>
 		[Fact]
 		public void TowersShootPoisonSlowAndKillForScore()
 		{

@@ -37,7 +37,7 @@ namespace Tests
 				yield return t;
 		}
 
-		/// <summary>Job 2: the workbook import, written to the binary file and read back (binary and JSON text), keeps every column and row class; wave keys are dense across sheets.</summary>
+		/// <summary>The workbook import, written to the binary file and read back (binary and JSON text), keeps every column and row class; wave keys are dense across sheets.</summary>
 		[Fact]
 		public void WorkbookRoundTripsThroughTheBinaryFileAndJsonText()
 		{
@@ -75,7 +75,7 @@ namespace Tests
 			Assert.Equal(new[] { "3", "4", "5", "6" }, Enumerable.Range(0, 4).Select(quest.GetEx));
 		}
 
-		/// <summary>Job 2 (issue 8): wave rows of Type 0 or -1 are dropped before the keys are given, so the keys stay 0..n-1.</summary>
+		/// <summary>Wave rows of Type 0 or -1 are dropped before the keys are given, so the keys stay 0..n-1.</summary>
 		[Fact]
 		public void WaveRowsOfTypeZeroOrMinusOneAreDropped()
 		{
@@ -102,7 +102,7 @@ namespace Tests
 			Assert.Equal(new[] { 6, 7, 8 }, waves.Where(w => w.Stage == 1).Select(w => w.Key));
 		}
 
-		/// <summary>Job 2: SimpleJSON gives good text back as its JSON and throws on bad text.</summary>
+		/// <summary>SimpleJSON gives good text back as its JSON and throws on bad text.</summary>
 		[Fact]
 		public void SimpleJsonParse()
 		{
@@ -128,7 +128,7 @@ namespace Tests
 		}
 #pragma warning restore CS0649
 
-		/// <summary>Issue 6: a sheet maps into rows with every column kind; blank cells give defaults and the blank row is skipped.</summary>
+		/// <summary>A sheet maps into rows with every column kind; blank cells give defaults and the blank row is skipped.</summary>
 		[Fact]
 		public void SheetMapsIntoRowsWithEveryColumnKind()
 		{
@@ -142,7 +142,7 @@ namespace Tests
 			Assert.True(string.IsNullOrEmpty(b.Name) && string.IsNullOrEmpty(b.HiddenText));
 		}
 
-		/// <summary>Issue 6: a cell that does not convert is an error naming sheet, row and column.</summary>
+		/// <summary>A cell that does not convert is an error naming sheet, row and column.</summary>
 		[Fact]
 		public void BadCellIsReportedWithSheetRowAndColumn()
 		{
@@ -154,7 +154,7 @@ namespace Tests
 
 		static void LoadCommitted() => DtDataInfoManager.LoadAll(new TextAsset(File.ReadAllBytes(Path.Combine(Game.DataDir(), "DinoTower.txt"))));
 
-		/// <summary>Issue 7: the stage tables find the row for a stage-level and null for a missing one.</summary>
+		/// <summary>The stage tables find the row for a stage-level and null for a missing one.</summary>
 		[Fact]
 		public void StageTableLookups()
 		{
@@ -192,7 +192,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Issue 7: DataVerification: OX needs exactly 2 filled choices, the four-choice kind exactly 4, an empty answer is invalid, blank choices are dropped.</summary>
+		/// <summary>DataVerification: OX needs exactly 2 filled choices, the four-choice kind exactly 4, an empty answer is invalid, blank choices are dropped.</summary>
 		[Fact]
 		public void QuizVerificationCases()
 		{

@@ -12,7 +12,7 @@ namespace Tests
 
 		static string[] Texts(Game game) => new[] { "Text_Title", "Text_Score", "Text_AnswerCount", "Text_ErrorCount", "Text_MaxCombo" }.Select(n => game.Get<Text>(Result + n).text).ToArray();
 
-		/// <summary>Job 12: hearts run out (no towers) -> "Lose" result that fades in before its buttons work; rank window; next stage restarts, and the next result's frame pulses again.</summary>
+		/// <summary>Hearts run out (no towers) -> "Lose" result that fades in before its buttons work; rank window; next stage restarts, and the next result's frame pulses again.</summary>
 		[Fact]
 		public void GameOverShowsTheResultRankAndNextStage()
 		{

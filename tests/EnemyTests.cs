@@ -8,7 +8,7 @@ namespace Tests
 {
 	public class EnemyTests
 	{
-		/// <summary>Job 8: raptors walk the tiles' directions to the End tile, take one heart each from the castle and die.</summary>
+		/// <summary>Raptors walk the tiles' directions to the End tile, take one heart each from the castle and die.</summary>
 		[Fact]
 		public void RaptorsWalkThePathAndHitTheCastle()
 		{

@@ -12,7 +12,7 @@ namespace Tests
 {
 	public class FrameworkTests
 	{
-		/// <summary>Job 13: scenes change by name and by type; the same scene again and a null or unknown one give false (the latter logged); windows open and close by type.</summary>
+		/// <summary>Scenes change by name and by type; the same scene again and a null or unknown one give false (the latter logged); windows open and close by type.</summary>
 		[Fact]
 		public async Task SceneAndWindowManagers()
 		{
@@ -44,7 +44,7 @@ namespace Tests
 			Assert.False(game.Shown("Canvas/Rank"));
 		}
 
-		/// <summary>Job 13: a button lock disables the window's active buttons until its timeout (then the error action runs) or its unlock.</summary>
+		/// <summary>A button lock disables the window's active buttons until its timeout (then the error action runs) or its unlock.</summary>
 		[Fact]
 		public void ButtonLockAndUnlock()
 		{
@@ -72,7 +72,7 @@ namespace Tests
 			Assert.Equal(1, errors);
 		}
 
-		/// <summary>Job 13: a click's selected button disables its group (the buttons under the same parent) until the group is enabled again.</summary>
+		/// <summary>A click's selected button disables its group (the buttons under the same parent) until the group is enabled again.</summary>
 		[Fact]
 		public void GroupButtonsFollowTheClickedButton()
 		{
@@ -94,7 +94,7 @@ namespace Tests
 			Assert.All(stages, b => Assert.True(b.interactable));
 		}
 
-		/// <summary>Job 13: list items through the rank window: Init makes 49 rows (medals for the top three), then add, find, remove and clear; a pointer down focuses the window.</summary>
+		/// <summary>List items through the rank window: Init makes 49 rows (medals for the top three), then add, find, remove and clear; a pointer down focuses the window.</summary>
 		[Fact]
 		public void ListItemsAndFocus()
 		{
@@ -136,7 +136,7 @@ namespace Tests
 			Assert.Same(rank, focused);
 		}
 
-		/// <summary>Job 13: the loading window starts at "0 %" and shows the progress as a whole percent.</summary>
+		/// <summary>The loading window starts at "0 %" and shows the progress as a whole percent.</summary>
 		[Fact]
 		public void LoadingWindowShowsPercent()
 		{
@@ -153,7 +153,7 @@ namespace Tests
 			Assert.Equal(("46 %", 0.456f), (loading.LoadingPercent.text, loading.LoadingSlider.value));
 		}
 
-		/// <summary>Job 13: the loggers format their arguments inside the colour tags; errors go to the error log.</summary>
+		/// <summary>The loggers format their arguments inside the colour tags; errors go to the error log.</summary>
 		[Fact]
 		public void LoggersColourTheirLines()
 		{
@@ -170,7 +170,7 @@ namespace Tests
 				"<color=red>오류 7</color>", "<color=cyan>테스트</color>", "<color=black>보통</color>" }, log.TrimEnd().Split('\n').Select(l => l.TrimEnd('\r')));
 		}
 
-		/// <summary>Job 13: upgrade bands (0 at or below the band start, 3 at or above its end, else level % 3), the bonuses they index, defaults and card slots.</summary>
+		/// <summary>Upgrade bands (0 at or below the band start, 3 at or above its end, else level % 3), the bonuses they index, defaults and card slots.</summary>
 		[Fact]
 		public void InventoryRules()
 		{
@@ -206,7 +206,7 @@ namespace Tests
 			Assert.Null(inv.GetCardSlot(eSkillSlot.Skin));
 		}
 
-		/// <summary>Job 13: world to tile rounds by adding half a unit and truncating toward zero; tile to world scales by the tile size and adds the start offset back.</summary>
+		/// <summary>World to tile rounds by adding half a unit and truncating toward zero; tile to world scales by the tile size and adds the start offset back.</summary>
 		[Fact]
 		public void TileConversions()
 		{
@@ -228,7 +228,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Job 13: in a played stage: actor searches by range, type and cone, and damage that scores only for a defender's killing hit, with its number HUD.</summary>
+		/// <summary>In a played stage: actor searches by range, type and cone, and damage that scores only for a defender's killing hit, with its number HUD.</summary>
 		[Fact]
 		public void StageActorSearchesAndDamage()
 		{
@@ -263,7 +263,7 @@ namespace Tests
 			Assert.Equal(new DtActor[] { raptors[0] }, actors.SearchActors(new Vector3(0, 0, 3), 0.5f, eActorType.Attacker));
 		}
 
-		/// <summary>Job 13: damage and score numbers are built from number-font letters and destroy themselves after their tweens; effects end when their particles stop.</summary>
+		/// <summary>Damage and score numbers are built from number-font letters and destroy themselves after their tweens; effects end when their particles stop.</summary>
 		[Fact]
 		public void NumbersAndEffectsEndThemselves()
 		{

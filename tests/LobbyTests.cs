@@ -12,7 +12,7 @@ namespace Tests
 	{
 		const string Main = "Canvas/Lobby/Main/", Levels = "Canvas/Lobby/StageSelect/Levels/";
 
-		/// <summary>Job 4: the grade prompt sets dropdown index + 3 and hides; a stage and level then enter the stage scene with those indexes.</summary>
+		/// <summary>The grade prompt sets dropdown index + 3 and hides; a stage and level then enter the stage scene with those indexes.</summary>
 		[Fact]
 		public void GradeThenStageAndLevelEnterTheStage()
 		{
@@ -39,7 +39,7 @@ namespace Tests
 			Assert.True(game.Shown("Canvas/InGame"));
 		}
 
-		/// <summary>Job 4: stages come in themed pairs (0-1 forest, 2-3 desert, 4-5 ice) on every level button; the close buttons hide the pickers.</summary>
+		/// <summary>Stages come in themed pairs (0-1 forest, 2-3 desert, 4-5 ice) on every level button; the close buttons hide the pickers.</summary>
 		[Fact]
 		public void LevelButtonsTakeTheStageTheme()
 		{
@@ -69,7 +69,7 @@ namespace Tests
 			Assert.False(game.Shown("Canvas/Lobby/StageSelect/Stages/Stage0"));
 		}
 
-		/// <summary>Job 4: rank and my info open the temporary popup, and its close hides it.</summary>
+		/// <summary>Rank and my info open the temporary popup, and its close hides it.</summary>
 		[Fact]
 		public void RankAndMyInfoShowTheTempPopup()
 		{
@@ -84,7 +84,7 @@ namespace Tests
 			Assert.False(game.Shown("Canvas/Lobby/PopupTemp"));
 		}
 
-		/// <summary>Job 4: back to the title resets the grade, shows the title and closes the lobby; the next lobby visit asks for the grade again.</summary>
+		/// <summary>Back to the title resets the grade, shows the title and closes the lobby; the next lobby visit asks for the grade again.</summary>
 		[Fact]
 		public void BackToTitleResetsTheGrade()
 		{
@@ -104,7 +104,7 @@ namespace Tests
 			Assert.True(game.Shown(Main + "SelectGrade"));
 		}
 
-		/// <summary>Job 4: the lobby's exit opens a blank page (the web build's way out) and leaves the game running.</summary>
+		/// <summary>The lobby's exit opens a blank page (the web build's way out) and leaves the game running.</summary>
 		[Fact]
 		public void ExitOpensBlankPage()
 		{

@@ -14,7 +14,7 @@ namespace Tests
 
 		static string[] TopBar(Game game) => new[] { "Wave", "Score", "KillMonster", "Gold", "Heart" }.Select(n => game.Get<Text>(Bar + n).text).ToArray();
 
-		/// <summary>Job 11: the top bar shows wave, score, monsters, gold and hearts and follows the play.</summary>
+		/// <summary>The top bar shows wave, score, monsters, gold and hearts and follows the play.</summary>
 		[Fact]
 		public void TopBarFollowsThePlay()
 		{

@@ -14,7 +14,7 @@ namespace Tests
 
 		static DtDataInfo_QuestTable Current => Play.Windows.InGame.Quest.Data.CurrentQuest;
 
-		/// <summary>Job 10: a four-choice question, hint popup, a right answer (+30 gold, combo), then an OX question answered wrong.</summary>
+		/// <summary>A four-choice question, hint popup, a right answer (+30 gold, combo), then an OX question answered wrong.</summary>
 		[Fact]
 		public void QuestionsHintRightAndWrongAnswers()
 		{

@@ -14,7 +14,7 @@ namespace Tests
 		static string Countdown(Game game) => string.Concat(game.Find("Canvas/InGame/Production/CountLetterRoot").GetComponentsInChildren<DtUIFontLetter>()
 			.Select(l => l.Letter.sprite.name.Replace("04. Sprite/NumberFont/00. Red/", "")));
 
-		/// <summary>Job 5: entering stage 0-0 builds the board and castle, opens the help, counts down and spawns the first wave.</summary>
+		/// <summary>Entering stage 0-0 builds the board and castle, opens the help, counts down and spawns the first wave.</summary>
 		[Fact]
 		public void StageStartBuildsTheBoardShowsHelpAndStartsTheFirstWave()
 		{

@@ -9,7 +9,7 @@ namespace Tests
 {
 	public class StartTests
 	{
-		/// <summary>Job 1: the tables load (counts logged), the quiz rows are verified, the local user is made, the logo scene plays its BGM.</summary>
+		/// <summary>The tables load (counts logged), the quiz rows are verified, the local user is made, the logo scene plays its BGM.</summary>
 		[Fact]
 		public void StartLoadsDataAndShowsTheTitle()
 		{
@@ -29,7 +29,7 @@ namespace Tests
 			Assert.Same(user.Inventory, DtDataCenter.NetInventory);
 		}
 
-		/// <summary>Job 1 (issue 7): the start-up verification keeps the five good quiz rows with their choices and rejects row 9 (three choices for an OX question).</summary>
+		/// <summary>The start-up verification keeps the five good quiz rows with their choices and rejects row 9 (three choices for an OX question).</summary>
 		[Fact]
 		public void StartVerifiesTheQuizRows()
 		{
@@ -44,7 +44,7 @@ namespace Tests
 			Assert.Null(pick.GetEx(4));
 		}
 
-		/// <summary>Job 1: P shows the frame checker (its label appears on screen) and P again hides it.</summary>
+		/// <summary>P shows the frame checker (its label appears on screen) and P again hides it.</summary>
 		[Fact]
 		public void KeyPTogglesTheFrameChecker()
 		{

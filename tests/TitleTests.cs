@@ -10,7 +10,7 @@ namespace Tests
 	{
 		const string LogIn = "Canvas/Logo/LogIn/LogIn/", Guest = "Canvas/Logo/LogIn/GuestLogIn/", Join = "Canvas/Logo/MemberShip/JoinMemberShip/";
 
-		/// <summary>Job 3: login opens and closes, the guest panel opens and closes over it, and guest entry fills the sample user and opens the lobby, which asks for a grade.</summary>
+		/// <summary>Login opens and closes, the guest panel opens and closes over it, and guest entry fills the sample user and opens the lobby, which asks for a grade.</summary>
 		[Fact]
 		public void GuestEntersTheLobbyThroughTheLoginPanels()
 		{
@@ -40,7 +40,7 @@ namespace Tests
 			Assert.True(game.Shown("Canvas/Lobby/Main/SelectGrade/Confirm"));
 		}
 
-		/// <summary>Job 3: the login panel's enter goes to the lobby.</summary>
+		/// <summary>The login panel's enter goes to the lobby.</summary>
 		[Fact]
 		public void LoginEnterOpensTheLobby()
 		{
@@ -55,7 +55,7 @@ namespace Tests
 			Assert.False(game.Find("Canvas/Logo/LogIn").activeSelf);
 		}
 
-		/// <summary>Job 3: the sign-up form names the first empty field in order and approves and closes once all are filled.</summary>
+		/// <summary>The sign-up form names the first empty field in order and approves and closes once all are filled.</summary>
 		[Fact]
 		public void SignUpNamesTheFirstEmptyField()
 		{
@@ -80,7 +80,7 @@ namespace Tests
 			Assert.True(game.Shown(LogIn + "ID"));
 		}
 
-		/// <summary>Job 3: with School and PW typed the grade is named (fields checked in form order); back closes the form.</summary>
+		/// <summary>With School and PW typed the grade is named (fields checked in form order); back closes the form.</summary>
 		[Fact]
 		public void SignUpNamesTheGradeAndBackCloses()
 		{
@@ -95,7 +95,7 @@ namespace Tests
 			Assert.True(game.Shown(LogIn + "ID"));
 		}
 
-		/// <summary>Job 3: the title's exit quits the game.</summary>
+		/// <summary>The title's exit quits the game.</summary>
 		[Fact]
 		public void ExitQuits()
 		{

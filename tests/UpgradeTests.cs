@@ -7,7 +7,7 @@ namespace Tests
 {
 	public class UpgradeTests
 	{
-		/// <summary>Job 9: a tapped tower shows the upgrade menu (next icon, costs), range and marker; upgrade replaces it, sell refunds.</summary>
+		/// <summary>A tapped tower shows the upgrade menu (next icon, costs), range and marker; upgrade replaces it, sell refunds.</summary>
 		[Fact]
 		public void TappedTowerUpgradesAndSells()
 		{
