@@ -382,9 +382,9 @@ namespace Zensator.DinoTower
             bool isReMove = true;
             do
             {
-                Vector3 dest = new Vector3(Position.x, 0f, Position.z);
+                Vector3 thisPosition = new Vector3(Position.x, 0f, Position.z);
                 Vector3 nextTile = DtBase.TileToWorld(AMovement.NextTilePosition);
-                float this2NextDistance = Vector3.Distance(nextTile, dest);
+                float this2NextDistance = Vector3.Distance(nextTile, thisPosition);
 
                 // Distances under one tile move toward the next tile and end the loop; one tile or
                 // more jump to the next tile and loop again with what is left.

@@ -132,9 +132,9 @@ namespace Zensator.DinoTower
             {
                 if (Owner.ActorType == eActorType.Defender)
                 {
-                    DtDefender um = Owner as DtDefender;
+                    DtDefender defender = Owner as DtDefender;
 
-                    Vector3 effPos = um.RootBones.Bone_EFF.position;
+                    Vector3 effPos = defender.RootBones.Bone_EFF.position;
 
                     Transform parent = DtObjectManager.Instance.GetGroupObject(DtObjectManager.eObjectType.Effect);
                     GameObject effectObj = DtPrefabManager.Instance.NewEffect(CombatData.Projectile_BirthEffectName, effPos, Quaternion.identity, parent);
@@ -151,7 +151,7 @@ namespace Zensator.DinoTower
                     DtBulletSubEffect subEffect = effectObj.GetComponent<DtBulletSubEffect>();
                     if (null != subEffect)
                     {
-                        subEffect.LookAtInit(um.RootBones.Bone_EFF.gameObject);
+                        subEffect.LookAtInit(defender.RootBones.Bone_EFF.gameObject);
                     }
                 }
             }

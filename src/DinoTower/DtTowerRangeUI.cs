@@ -90,8 +90,8 @@ namespace Zensator.DinoTower
             // The first transform searched is this object itself. The search stops once all three
             // fields are set, so fields already set in the inspector are kept, and the first child
             // with each name wins.
-            Transform[] transform = GetComponentsInChildren<Transform>();
-            foreach (var item in transform)
+            Transform[] transforms = GetComponentsInChildren<Transform>();
+            foreach (var item in transforms)
             {
                 if (null != this.FullRange &&
                     null != this.Circle &&

@@ -40,9 +40,9 @@ namespace Zensator.DinoTower
 		public void InitButton(DtDataInfo_Defender defender)
 		{
 			var stageKey = DtDataCenter.CurrentStage.StageIndex;
-			var stateKey = DtDataCenter.CurrentStage.StageLevelIndex;
+			var levelKey = DtDataCenter.CurrentStage.StageLevelIndex;
 
-			DtDataInfo_StageDefender upgrade = DtDataInfoManager.FindStageDefender(defender.UpgradeGuid, stageKey, stateKey);
+			DtDataInfo_StageDefender upgrade = DtDataInfoManager.FindStageDefender(defender.UpgradeGuid, stageKey, levelKey);
 			// No upgrade entry for this stage and level means the defender is at its last level,
 			// so only selling is offered.
 			if (upgrade == null)
